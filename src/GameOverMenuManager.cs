@@ -24,6 +24,7 @@ public class GameOverMenuManager : MonoBehaviour {
 	public GameObject ViewAdvertisment;
 	public RCC_MobileButtons rcMobileButton;
 	public GameObject timeToDeactivate;
+	public GameObject levelUpMenu;
 
 	private int index;
 	string winOrLose = string.Empty;
@@ -125,6 +126,7 @@ public class GameOverMenuManager : MonoBehaviour {
 		PlayerDataController.Instance.playerData.xpoints +=xpoints;
 		if(PlayerDataController.Instance.playerData.xpoints >(PlayerDataController.Instance.playerData.Rank*500))
 		{
+			levelUpMenu.SetActive (true);
 		}
 		PlayerDataController.Instance.Save ();
 	}

@@ -121,6 +121,7 @@ public class HudMenuManager : MonoBehaviour {
 		if(MConstants.isPlayerWin == false && AdsManager.instance != null && AdsManager.instance.isAdReady()){
 			reviveMenu.SetActive(true);
 			MConstants.isGameOver = true;
+			AdsManager.isRevive = true;
 			return;
 		}
 		// The guard lets the game-over screen be scheduled only once.
@@ -151,6 +152,7 @@ public class HudMenuManager : MonoBehaviour {
 			if(AdsManager.instance != null && AdsManager.instance.isAdReady()){
 				reviveMenu.SetActive(true);
 				MConstants.isGameOver = true;
+				AdsManager.isRevive = true;
 				return;
 			}
 			// Reads timeIsOver for the fail text before the timer is switched off.

@@ -27,7 +27,9 @@ public class MConstants : MonoBehaviour {
     public enum GAME_MODES{
 		FREE,
 		LEVEL , 
-        OPENWORLD
+        OPENWORLD,
+		SURVIVAL,
+		CAR_TOUNAMENT
 	}
 	public static GAME_MODES CurrentGameMode = GAME_MODES.LEVEL;
 	/// <summary>

@@ -22,7 +22,8 @@ public class TutorialManager:MonoBehaviour{
 		BULLET_TUTORIAL,
 		JOYSTIC_TUTORIAL,
 		RIDE_TUTORIAL,
-		DONE
+		DONE,
+		NONE
 	};
 
 	public TUTORIAL_STATE currentTutorialState;

@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Mission countdown. Counts down while enabled and started and shows what is left. At zero it sets
+/// timeIsOver and ends the run as a death would in the current mode.
+/// </summary>
+public class Timerscript : MonoBehaviour {
+	public static Timerscript instance;
+	public float time;
+	public bool timeIsOver;
+	public bool startTheTimer = true;
+	public Text timerText;
+	float startTime;
+	bool counting;
+
+	void Awake () {
+		instance = this;
+	}
+
+	void OnEnable () {
+		counting = false;
+	}
+
+	void Update () {
+		if (!startTheTimer) {
+			return;
+		}
+		// The time given before the countdown begins is what a revive gives back.
+		if (!counting) {
+			startTime = time;
+			counting = true;
+		}
+		time -= Time.deltaTime;
+		if (time <= 0) {
+			time = 0;
+			timeIsOver = true;
+			enabled = false;
+			if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL) {
+				MConstants.isPlayerWin = false;
+				HudMenuManager.instance.GameOver ();
+			} else if (MConstants.CurrentGameMode == MConstants.GAME_MODES.OPENWORLD) {
+				HudMenuManager.instance.OpenWorldGameOver ();
+			}
+		}
+		timerText.text = Mathf.Floor (time / 60) + ":" + Mathf.Floor (time % 60).ToString ("00");
+	}
+
+	public void ResetTime () {
+		time = startTime;
+		timeIsOver = false;
+		startTheTimer = true;
+		enabled = true;
+	}
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the example's scenes for a test, from a clean engine and the statics a new app session has.
+/// </summary>
+static class Game
+{
+    public static void Start(MConstants.GAME_MODES mode, int level = 1)
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        Advertisement.ready = false;
+        Advertisement.result = ShowResult.Failed;
+        AdmobAds.instance = new AdmobAds();
+        MConstants.isPlayerWin = MConstants.isGameOver = MConstants.isAmazon = MConstants.carChaseMissionStart = false;
+        EnemyScript.gangsterKillCount = 0;
+        AdsManager.count = 2;
+        AdsManager.menuCount = 2;
+        AdsManager.isRevive = AdsManager.isUnLockLevel = false;
+        TPSA_PlayerCamera.hSpeedZoomValue = 1;
+        Scenes.Register();
+        Scenes.Start(mode, level);
+    }
+
+    public static void Run(float seconds) => Engine.Run(seconds, Scenes.Frame);
+
+    public static void Press(KeyCode key)
+    {
+        Input.PressKey(key);
+        Engine.Step(Scenes.Frame);
+    }
+
+    public static GameObject Find(string name) => GameObject.Find(name);
+    public static TPSA_PlayerController Player => AIContoller.manager.playerContoller;
+    public static TPSA_WeaponController Weapons => Player.PWController;
+}
