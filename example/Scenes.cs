@@ -17,13 +17,14 @@ public static class Scenes
         Engine.RegisterScene(Menu, BuildMenu);
     }
 
-    /// <summary>Sets the mode and level as the menu would, then loads the game scene and runs its first frame.</summary>
+    /// <summary>Sets the mode and level as the menu would, then loads the game scene and runs its first
+    /// second, in which the player lands on the ground.</summary>
     public static void Start(MConstants.GAME_MODES mode, int level)
     {
         MConstants.CurrentGameMode = mode;
         MConstants.CurrentLevelNumber = level;
         Engine.LoadScene(MConstants.Env_1);
-        Engine.Step(Frame);
+        Engine.Run(1, Frame);
     }
 
     public const float Frame = 1f / 30;
@@ -118,7 +119,7 @@ public static class Scenes
             var fire = p.AddComponent<TPSA_PhysicsFireObject>();
             fire.ImpactPrefab = impact;
             fire.ImpactAudio = Clip("Explosion");
-            fire.DamageRange = 4;
+            fire.DamageRange = 5;
             fire.CheckLayer = 1;
             return p;
         }
@@ -427,8 +428,9 @@ public static class Scenes
         handler.missionPoints = activators.ToArray();
 
         var car = Obj("MissionCar", ow, 34, 0, 20);
+        car.tag = "Vehicle";
         car.AddComponent<Rigidbody>();
-        Box(car, 2, 1.5f, 4, false);
+        Box(car, 2, 1.8f, 4, false);
         car.AddComponent<AIVehicle>();
         car.AddComponent<CarComponents>();
         car.AddComponent<RCC_CarControllerV3>();
