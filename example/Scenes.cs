@@ -490,7 +490,7 @@ public static class Scenes
             selection.levelButtons[i] = level;
         }
 
-        var cash = Obj("OutOfCashMenu", active: false).AddComponent<OutOfCashMenu>();
+        var cash = Obj("OutOfCashMenu", menu.transform, active: false).AddComponent<OutOfCashMenu>();
         cash.totalCoins = Label("TotalCoins", cash.transform);
         cash.requiredCoins = Label("RequiredCoins", cash.transform);
         var levelUp = Obj("LevelUpMenu", active: false).AddComponent<LevelUpMenuManager>();

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The menu scene's manager. showSubMenu opens the popup of that name.
+/// The menu scene's manager. showSubMenu opens the popup of that name. Each load of the menu counts a
+/// menu visit (AdsManager.menuCount), which the menu ad reads.
 /// </summary>
 public class MainMenuManager : MonoBehaviour {
 	public static MainMenuManager Instance;
@@ -11,6 +12,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	void Awake () {
 		Instance = this;
+		AdsManager.menuCount++;
 	}
 
 	public void showSubMenu (SubMenuNames subMenu) {

@@ -15,12 +15,14 @@ static class Game
         PlayerPrefs.DeleteAll();
         Advertisement.ready = false;
         Advertisement.result = ShowResult.Failed;
+        Advertisement.shown = 0;
         AdmobAds.instance = new AdmobAds();
         MConstants.isPlayerWin = MConstants.isGameOver = MConstants.isAmazon = MConstants.carChaseMissionStart = false;
         EnemyScript.gangsterKillCount = 0;
         AdsManager.count = 2;
         AdsManager.menuCount = 2;
         AdsManager.isRevive = AdsManager.isUnLockLevel = false;
+        MainMenuManager.isMainMenu = false;
         TPSA_PlayerCamera.hSpeedZoomValue = 1;
         Scenes.Register();
         Scenes.Start(mode, level);
