@@ -78,10 +78,10 @@ public class PlayerUIController : MonoBehaviour {
 
 	public void ChangeWeapon()
 	{
-		// On level 1 in LEVEL mode with no tutorial step active, only the first press selects
-		// weapon 1; later presses change nothing.
+		// In the tutorial's weapon step (level 1, LEVEL mode) only the first press selects weapon 1
+		// and ends the step 0.2 s later; presses in between change nothing.
 		if(MConstants.CurrentLevelNumber == 1 && MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL
-			&& TutorialManager.instance && TutorialManager.instance.currentTutorialState == TutorialManager.TUTORIAL_STATE.NONE){
+			&& TutorialManager.instance && TutorialManager.instance.currentTutorialState == TutorialManager.TUTORIAL_STATE.CHANGE_WEAPON){
 
 				if(!isWeaponTutorialDone){
 					isWeaponTutorialDone = true;

@@ -12,6 +12,11 @@ public class SelfDeactivator : MonoBehaviour {
 	void OnEnable(){
 		Invoke ("DeactiveSelf", timeToDecative);
 	}
+	// A hidden or pooled object drops its countdown, so a stale one cannot pool it again or cut a
+	// reused one short.
+	void OnDisable(){
+		CancelInvoke ();
+	}
 	private void DeactiveSelf(){
 		if (isDeactiveByPooling) {
 			ObjectPool.instance.PoolObject(this.gameObject);

@@ -53,10 +53,9 @@ public class WeaponTests
     }
 
     [Fact]
-    public void OnLevelOneWithNoTutorialStepTheButtonSelectsWeaponOneOnce()
+    public void InTheTutorialsWeaponStepTheButtonSelectsWeaponOneOnce()
     {
         Game.Start(MConstants.GAME_MODES.LEVEL, 1);
-        TutorialManager.instance.currentTutorialState = TutorialManager.TUTORIAL_STATE.NONE;
         PlayerUIController.Instance.ChangeWeapon();
         Assert.Equal("Pistol", Game.Weapons.CurrentSelectedWeapon.Name);
         PlayerUIController.Instance.ChangeWeapon();
