@@ -22,8 +22,7 @@ public class TutorialManager:MonoBehaviour{
 		BULLET_TUTORIAL,
 		JOYSTIC_TUTORIAL,
 		RIDE_TUTORIAL,
-		DONE,
-		NONE
+		DONE
 	};
 
 	public TUTORIAL_STATE currentTutorialState;
