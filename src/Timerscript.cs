@@ -50,6 +50,7 @@ public class Timerscript : MonoBehaviour {
 		time = startTime;
 		timeIsOver = false;
 		startTheTimer = true;
-		enabled = true;
+		// Only a timer that was counting runs again, so a revive on an untimed level starts none.
+		enabled = counting;
 	}
 }
