@@ -17,10 +17,13 @@ public static class Scenes
         Engine.RegisterScene(Menu, BuildMenu);
     }
 
-    /// <summary>Sets the mode and level as the menu would, then loads the game scene and runs its first
-    /// second, in which the player lands on the ground.</summary>
+    /// <summary>Opens the menu scene for a frame (its AdsManager stays, as in the game), sets the mode and
+    /// level as the menu would, then loads the game scene and runs its first second, in which the player
+    /// lands on the ground.</summary>
     public static void Start(MConstants.GAME_MODES mode, int level)
     {
+        Engine.LoadScene(Menu);
+        Engine.Step(Frame);
         MConstants.CurrentGameMode = mode;
         MConstants.CurrentLevelNumber = level;
         Engine.LoadScene(MConstants.Env_1);
@@ -80,7 +83,6 @@ public static class Scenes
             defaults.envioronmentList.Add(env);
         }
         data.AddComponent<PlayerDataController>();
-        var ads = Obj("AdsManager").AddComponent<AdsManager>();
         Obj("BackController").AddComponent<BackController>();
     }
 
@@ -346,7 +348,7 @@ public static class Scenes
         var freeMode = Obj("FreeMode", active: false);
         var levelsMode = Obj("LevelsMode", active: false);
         var openWorld = Obj("OpenWorldMode", active: false);
-        var starts = new[] { Obj("StartPoint1", null, 0, 0, 0), Obj("StartPoint2", null, 0, 0, 1) };
+        var starts = new[] { Obj("StartPoint1", null, 0, 0, -1), Obj("StartPoint2", null, 0, 0, 1) };
 
         // Levels: one mission each.
         var path = Obj("GangsterPath", levelsMode.transform).AddComponent<SAICWaypointsContainer>();
@@ -427,7 +429,8 @@ public static class Scenes
         levelsManager.OpenWorldMissions = missions.ToArray();
         handler.missionPoints = activators.ToArray();
 
-        var car = Obj("MissionCar", ow, 34, 0, 20);
+        // A root object: a GetACar step looks for AIVehicle on the root of the player in it.
+        var car = Obj("MissionCar", null, 34, 0, 20);
         car.tag = "Vehicle";
         car.AddComponent<Rigidbody>();
         Box(car, 2, 1.8f, 4, false);
@@ -469,6 +472,8 @@ public static class Scenes
     static void BuildMenu()
     {
         BuildShared();
+        // Kept across scene loads (DontDestroyOnLoad); the game scene has none of its own.
+        Obj("AdsManager").AddComponent<AdsManager>();
         var menu = Obj("MainMenu").AddComponent<MainMenuManager>();
         menu.subMenus = new[] { Obj("NoVideoPopup", menu.transform, active: false), Obj("CongratsPopup", menu.transform, active: false) };
         var back = Obj("BackButton");
