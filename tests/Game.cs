@@ -22,7 +22,7 @@ static class Game
         AdsManager.count = 2;
         AdsManager.menuCount = 2;
         AdsManager.isRevive = AdsManager.isUnLockLevel = false;
-        MainMenuManager.isMainMenu = MainMenuManager.isGoToGrage = false;
+        MainMenuManager.isGoToGrage = false;
         TPSA_PlayerCamera.hSpeedZoomValue = 1;
         Scenes.Register();
         Scenes.Start(mode, level);

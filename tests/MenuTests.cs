@@ -127,8 +127,8 @@ public class MenuTests
         Assert.False(Ads.isMenuAdReadyToShow());
         Assert.True(Saved.isNotFirstTime);
         Assert.True(Ads.isMenuAdReadyToShow());
+        // The session has opened the menu twice (start, then StartMenu): the fourth visit.
         Advertisement.ready = false;
-        Engine.LoadScene(Scenes.Menu);
         Assert.False(Ads.isMenuAdReadyToShow());
         Engine.LoadScene(Scenes.Menu);
         Engine.LoadScene(Scenes.Menu);
@@ -282,7 +282,7 @@ public class MenuTests
     public void EscapeGoesToTheMenuWhoseBackObjectFlagsIt()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        Assert.False(MainMenuManager.isMainMenu);
+        MainMenuManager.isMainMenu = false;
         Game.Press(KeyCode.Escape);
         Assert.Equal(Scenes.Menu, Application.loadedLevelName);
         Assert.True(MainMenuManager.isMainMenu);

@@ -1,5 +1,5 @@
-// Stand-in for the engine's analytics service (UnityEngine.Analytics): custom events are logged and
-// kept in `events` instead of being sent.
+// Stand-in for the engine's analytics service (UnityEngine.Analytics): custom events are logged
+// instead of being sent.
 using System.Collections.Generic;
 
 namespace UnityEngine.Analytics
@@ -8,11 +8,8 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static readonly List<(string name, IDictionary<string, object> data)> events = new List<(string, IDictionary<string, object>)>();
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            events.Add((customEventName, eventData));
             Debug.Log("Analytics " + customEventName);
             return AnalyticsResult.Ok;
         }

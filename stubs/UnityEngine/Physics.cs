@@ -245,10 +245,11 @@ namespace UnityEngine
             return now;
         }
 
-        /// <summary>Sends the message to the collider's object and, when they differ, its body's object.</summary>
+        /// <summary>Sends the message to the collider's object and, when they differ, its body's object; not
+        /// to a collider that an earlier message of this step has turned off.</summary>
         static void Notify(Collider self, Collider other, string message)
         {
-            if (self.destroyed) return;
+            if (!self.live) return;
             object arg = message == "OnCollisionEnter" ? new Collision { collider = other } : (object)other;
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;

@@ -122,7 +122,6 @@ namespace UnityEngine
     {
         [NonSerialized] public List<Vector3> positions = new List<Vector3>();
         public float startWidth, endWidth;
-        public int positionCount => positions.Count;
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetVertexCount(int count)
         {
