@@ -37,6 +37,13 @@ static class Game
     }
 
     public static GameObject Find(string name) => GameObject.Find(name);
+
+    /// <summary>Moves the player onto a named object, as walking there would, and lets the physics see it.</summary>
+    public static void Walk(string name)
+    {
+        Player.transform.position = Find(name).transform.position;
+        Run(0.1f);
+    }
     public static TPSA_PlayerController Player => AIContoller.manager.playerContoller;
     public static TPSA_WeaponController Weapons => Player.PWController;
 }

@@ -35,8 +35,7 @@ public class LevelTests
         Assert.Equal(0.6f, Hud.PlayerHealth.fillAmount, 3);
 
         var kit = GameObject.Find("HealthKit");
-        Game.Player.transform.position = kit.transform.position;
-        Game.Run(0.1f);
+        Game.Walk("HealthKit");
         Assert.Equal(85, Hud.currentHealth);
         Assert.False(kit.activeSelf);
 

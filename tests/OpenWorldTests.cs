@@ -10,15 +10,9 @@ public class OpenWorldTests
     static string Info => Hud.informationPanel.GetComponent<ObjectiveTextTyper>().textComp.text;
     static string DialogText => Hud.wantToStartMissionDial.GetComponentInChildren<UnityEngine.UI.Text>().text;
 
-    static void Walk(string name)
-    {
-        Game.Player.transform.position = Game.Find(name).transform.position;
-        Game.Run(0.1f);
-    }
-
     static void StartMission(int number)
     {
-        Walk("MissionActivator" + number);
+        Game.Walk("MissionActivator" + number);
         Hud.StartMission();
     }
 
@@ -63,19 +57,19 @@ public class OpenWorldTests
     public void AnActivatorAsksOnceUntilTheMissionIsTurnedDown()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        Walk("MissionActivator2");
+        Game.Walk("MissionActivator2");
         Assert.Equal("Steal a car", LevelsManager.instance.missionTitleText.text);
         Assert.True(Hud.wantToStartMissionDial.activeSelf);
         Assert.Equal("Mission 2: Steal a car", DialogText);
 
         Hud.wantToStartMissionDial.SetActive(false);
-        Walk("Mission2Start");
-        Walk("MissionActivator2");
+        Game.Walk("Mission2Start");
+        Game.Walk("MissionActivator2");
         Assert.False(Hud.wantToStartMissionDial.activeSelf);
 
         Hud.DontStartMission();
-        Walk("Mission2Start");
-        Walk("MissionActivator2");
+        Game.Walk("Mission2Start");
+        Game.Walk("MissionActivator2");
         Assert.True(Hud.wantToStartMissionDial.activeSelf);
     }
 
@@ -110,9 +104,9 @@ public class OpenWorldTests
         Assert.False(Timerscript.instance.enabled);
         Game.Run(2);
 
-        Walk("M1BombSite");
+        Game.Walk("M1BombSite");
         Assert.Equal(MissionManager.MisisonType.PlantBomb, Mission.currentType);
-        Walk("BombPlantPoint");
+        Game.Walk("BombPlantPoint");
         Assert.Equal("BombPlant", Game.Player.PAnimator.runtimeAnimatorController.name);
         var bomb = Game.Find("BombVan").transform.GetChild(0).gameObject;
         Game.Run(4.8f);
@@ -126,8 +120,8 @@ public class OpenWorldTests
         Game.Run(1);
         Assert.Equal("M1BombSite: go on", Info);
 
-        Walk("M1Meeting");
-        Walk("M1Escape");
+        Game.Walk("M1Meeting");
+        Game.Walk("M1Escape");
         Assert.Equal(3, Mission.currentPoint);
         Game.Run(2.3f);
         Assert.False(Hud.openWorldGameWinMenu.activeSelf);
@@ -189,7 +183,7 @@ public class OpenWorldTests
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
         StartMission(2);
         Game.Run(2);
-        Walk("M2Car");
+        Game.Walk("M2Car");
         Assert.Equal(MissionManager.MisisonType.GetACar, Mission.currentType);
         Assert.Null(Game.Find("M2Pickup"));
         Game.Run(1);
@@ -202,8 +196,8 @@ public class OpenWorldTests
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
         StartMission(1);
         Game.Run(2);
-        Walk("M1BombSite");
-        Walk("BombPlantPoint");
+        Game.Walk("M1BombSite");
+        Game.Walk("BombPlantPoint");
         Game.Run(5.1f);
         Assert.NotNull(Game.Find("M1Meeting"));
 
@@ -304,7 +298,7 @@ public class OpenWorldTests
         MConstants.CurrentOpenWorldMission = 11;
         root.SetActive(true);
 
-        Walk("M11Chase");
+        Game.Walk("M11Chase");
         Assert.True(chase.carChaseTriggered);
         Assert.True(aiCar.GetComponent<Rigidbody>().isKinematic);
         Hud.CloseInfoPanel();

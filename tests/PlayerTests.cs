@@ -68,8 +68,7 @@ public class PlayerTests
         Game.Press(KeyCode.X);
         Assert.False(Game.Player.IsInCover);
 
-        Game.Player.transform.position = GameObject.Find("CoverSpot").transform.position;
-        Game.Run(0.1f);
+        Game.Walk("CoverSpot");
         Game.Press(KeyCode.X);
         Assert.True(Game.Player.IsInCover);
         Game.Run(0.5f);

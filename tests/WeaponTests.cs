@@ -175,8 +175,7 @@ public class WeaponTests
     {
         Game.Start(MConstants.GAME_MODES.LEVEL, 2);
         var pickup = GameObject.Find("RocketPickup");
-        Game.Player.transform.position = pickup.transform.position;
-        Game.Run(0.1f);
+        Game.Walk("RocketPickup");
         Game.Press(KeyCode.E);
         Game.Run(0.3f);
         Assert.False(Game.Weapons.Weapons[2].HasWeapon);
@@ -192,8 +191,7 @@ public class WeaponTests
         Game.Start(MConstants.GAME_MODES.LEVEL, 2);
         var pistol = Game.Weapons.Weapons[1];
         pistol.BulletBoxCount = 4;
-        Game.Player.transform.position = GameObject.Find("PistolAmmo").transform.position;
-        Game.Run(0.1f);
+        Game.Walk("PistolAmmo");
         Game.Press(KeyCode.E);
         Game.Run(1);
         Assert.Equal(pistol.BulletBoxMax, pistol.BulletBoxCount);
@@ -206,8 +204,7 @@ public class WeaponTests
     {
         Game.Start(MConstants.GAME_MODES.LEVEL, 2);
         var coin = GameObject.Find("Coin");
-        Game.Player.transform.position = coin.transform.position;
-        Game.Run(0.1f);
+        Game.Walk("Coin");
         Assert.False(coin.activeSelf);
     }
 }
