@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -49,6 +50,9 @@ public static class Program
             case "axis": Input.SetAxis(string.Join(" ", words.Skip(1).SkipLast(1)), float.Parse(words[^1], CultureInfo.InvariantCulture)); break;
             case "tap": answer = Tap(words[1], words[2], words.Skip(3).ToArray()); break;
             case "walk": answer = Walk(rest); break;
+            case "hit": answer = Hit(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
+            case "ride": answer = Ride(rest); break;
+            case "look": return Look(rest);
             case "wait": seconds = float.Parse(rest, CultureInfo.InvariantCulture); break;
             case "show": return Status();
             default: return "unknown input: " + line;
@@ -57,32 +61,119 @@ public static class Program
         return answer;
     }
 
-    /// <summary>Presses a UI button: calls a public method of a component on an active object.</summary>
+    /// <summary>The named object: an active one, else a hidden one.</summary>
+    static GameObject FindAny(string name) =>
+        GameObject.Find(name) ?? Resources.FindObjectsOfTypeAll<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
+    /// <summary>Presses a UI button: calls a public method of a component on the object, or of the object
+    /// itself, and shows what it returns.</summary>
     static string Tap(string objectName, string methodName, string[] args)
     {
-        var target = GameObject.Find(objectName);
-        if (target == null) return "no active object " + objectName;
-        foreach (var component in target.GetComponents<Component>())
+        var target = FindAny(objectName);
+        if (target == null) return "no object " + objectName;
+        foreach (object receiver in target.GetComponents<Component>().Append<object>(target))
         {
-            var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+            var method = receiver.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             if (method == null) continue;
-            var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
-                ? Enum.Parse(p.ParameterType, args[i], true) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            try { method.Invoke(component, values); }
+            var parameters = method.GetParameters();
+            var values = new object[args.Length];
+            for (int i = 0; i < args.Length; i++)
+            {
+                var type = parameters[i].ParameterType;
+                try { values[i] = type.IsEnum ? Enum.Parse(type, args[i], true) : Convert.ChangeType(args[i], type, CultureInfo.InvariantCulture); }
+                catch (Exception e) when (e is InvalidCastException || e is FormatException || e is ArgumentException || e is OverflowException)
+                {
+                    return methodName + " takes a " + type.Name + ", not " + args[i];
+                }
+            }
+            object result = null;
+            try { result = method.Invoke(receiver, values); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-            return null;
+            return method.ReturnType == typeof(void) ? null : methodName + " returned " + (Show(result) ?? result.ToString());
         }
         return objectName + " has no method " + methodName;
     }
 
-    /// <summary>Moves the player onto an object, as walking there would.</summary>
+    /// <summary>Moves the player (or the car it sits in) onto an object, as walking or driving there would.</summary>
     static string Walk(string objectName)
     {
-        var player = GameObject.Find("Player");
+        var player = Object.FindObjectOfType<TPSA_PlayerController>();
         var target = GameObject.Find(objectName);
         if (player == null || target == null) return "no active object " + (player == null ? "Player" : objectName);
-        player.transform.position = target.transform.position;
+        player.transform.root.position = target.transform.position;
+        return null;
+    }
+
+    /// <summary>Hits an object as a weapon does: ReceiveDamage goes up from it, with the damage and the
+    /// ray of a shot from in front of it.</summary>
+    static string Hit(string objectName, float damage)
+    {
+        var target = GameObject.Find(objectName);
+        if (target == null) return "no active object " + objectName;
+        var front = target.transform;
+        var shot = new TPSA_Damage { collider = target.GetComponent<Collider>(), ray = new Ray(front.position + front.forward, -front.forward), Damage = damage };
+        target.SendMessageUpwards("ReceiveDamage", shot, SendMessageOptions.DontRequireReceiver);
+        return null;
+    }
+
+    /// <summary>Seats the player in a car, as the car asset's enter button does.</summary>
+    public static string Ride(string carName)
+    {
+        var car = GameObject.Find(carName);
+        var player = Object.FindObjectOfType<TPSA_PlayerController>();
+        if (car == null || player == null || car.GetComponent<AIVehicle>() == null) return "no car " + carName + " to ride";
+        player.transform.SetParent(car.transform, false);
+        player.transform.localPosition = Vector3.zero;
+        player.rb.isKinematic = true;
+        player.PCollider.enabled = false;
+        car.GetComponent<AIVehicle>().vehicleStatus = VehicleStatus.Player;
+        return null;
+    }
+
+    /// <summary>An object, hidden ones too: whether it is active, where it is, and each component's public
+    /// plain values and the names of what it points at.</summary>
+    static string Look(string objectName)
+    {
+        var target = FindAny(objectName);
+        if (target == null) return "no object " + objectName;
+        var lines = new List<string> { target.name + (target.activeInHierarchy ? " active" : " hidden") + " at " + target.transform.position + " rotation " + target.transform.eulerAngles };
+        foreach (var component in target.GetComponents<Component>().Where(c => !(c is Transform)))
+        {
+            var values = new List<string>();
+            foreach (var member in component.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (member.DeclaringType == typeof(Object) || member.DeclaringType == typeof(Component)) continue;
+                object value;
+                try
+                {
+                    if (member is FieldInfo field) value = field.GetValue(component);
+                    else if (member is PropertyInfo property && property.CanRead && property.GetIndexParameters().Length == 0) value = property.GetValue(component);
+                    else continue;
+                }
+                catch (TargetInvocationException) { continue; }
+                string text = Show(value);
+                if (text != null) values.Add(member.Name + " " + text);
+            }
+            lines.Add("  " + component.GetType().Name + ": " + string.Join(", ", values));
+        }
+        return string.Join(Environment.NewLine, lines);
+    }
+
+    /// <summary>A plain value as text, an object or asset by its name, a list of them in brackets; null for anything else.</summary>
+    static string Show(object value)
+    {
+        switch (value)
+        {
+            case null: return "none";
+            case Object o: return o ? o.name : "none";
+            case string s: return "\"" + s + "\"";
+            case bool or Vector3 or Color: return value.ToString();
+            case IFormattable f when value.GetType().IsPrimitive || value.GetType().IsEnum: return f.ToString(null, CultureInfo.InvariantCulture);
+            case System.Collections.IEnumerable list:
+                var items = list.Cast<object>().Select(Show).ToList();
+                return items.Contains(null) ? null : "[" + string.Join(", ", items) + "]";
+        }
         return null;
     }
 

@@ -76,10 +76,10 @@ public static class Scenes
         for (int i = 1; i <= 3; i++)
         {
             var car = Obj("Car" + i, data.transform).AddComponent<DataContainerCar>();
-            car.ID = i; car.UnlockPrice = 2000 * (i - 1); car.isLocked = i > 1;
+            car.ID = i; car.UnlockPrice = 2000 * i; car.isLocked = i > 1;
             defaults.CarsList.Add(car);
             var env = Obj("Environment" + i, data.transform).AddComponent<PlayerEnvironmentDefaultData>();
-            env.ID = i; env.UnlockPrice = 1500 * (i - 1); env.isLocked = i > 1;
+            env.ID = i; env.UnlockPrice = 1500 * i; env.isLocked = i > 1;
             defaults.envioronmentList.Add(env);
         }
         data.AddComponent<PlayerDataController>();
@@ -191,6 +191,14 @@ public static class Scenes
         melee.Pc = pc; melee.Player = player.transform; melee.hitLayer = 1;
         var lookAt = Obj("LookAt", player.transform, 0, 1.6f, 0);
         var weaponRoot = Obj("WeaponRoot", player.transform, 0.2f, 1.4f, 0.4f);
+        var playerCollider = Obj("PlayerCollider", player.transform);
+        playerCollider.tag = "PlayerCollider";
+        playerCollider.layer = 2;
+        Box(playerCollider, 0.6f, 2, 0.6f, true);
+        var ik = player.AddComponent<IKCustom>();
+        ik.animator = animator;
+        ik.IKPoints = new IKCustom.IKPointsClass { leftHand = Obj("LeftHandTarget", player.transform, -0.3f, 1.2f, 0.4f).transform, rightHand = Obj("RightHandTarget", player.transform, 0.3f, 1.2f, 0.4f).transform };
+        ik.ikActive = true;
         TPSA_WeaponConfig Weapon(string name, int id, TPSA_BulletType.Type bullet, TPSA_FireType.Type fire, bool owned, float damage)
         {
             var g = Obj(name, weaponRoot.transform);
@@ -217,7 +225,7 @@ public static class Scenes
         wc.Weapons = new[]
         {
             knife, Weapon("Pistol", 2, TPSA_BulletType.Type.Pistol, TPSA_FireType.Type.Raycast, true, 20), rocketLauncher, grenades, sniper,
-            Weapon("AK47", 6, TPSA_BulletType.Type.AK47, TPSA_FireType.Type.Raycast, false, 25)
+            Weapon("AK47", 6, TPSA_BulletType.Type.AK47, TPSA_FireType.Type.Raycast, true, 25)
         };
         wc.PController = pc; wc.WeaponRoot = weaponRoot.transform;
         wc.Crosshair = texture; wc.DetectedCrosshair = detected; wc.ScopeTexture = texture;
@@ -263,6 +271,11 @@ public static class Scenes
         hud.informationPanel = Obj("InfoPanel", ht, active: false);
         var infoText = Label("InfoText", hud.informationPanel.transform);
         hud.informationPanel.AddComponent<ObjectiveTextTyper>().textComp = infoText;
+        var story = Label("StoryText", ht);
+        story.text = "The city belongs to the gangs. Take it back, one street at a time.";
+        var writer = story.gameObject.AddComponent<UITextTypeWriter>();
+        writer.typeWriterSound = story.gameObject.AddComponent<AudioSource>();
+        writer.typeWriterSound.clip = new AudioClip { name = "Typing", length = 10 };
 
         var over = Obj("GameOverMenu", ht, active: false);
         hud.gameOverMenu = over;
@@ -365,7 +378,7 @@ public static class Scenes
             info.timeToActivate = timerPanel;
             if (level == 6) { info.isTimedMission = true; info.time = 60; }
             if (info.missionType == MissionInfo.MISSION_TYPE.POLICE_KILL) info.safeZone = Obj("SafeZone", m.transform, active: false);
-            if (info.missionType == MissionInfo.MISSION_TYPE.GANGSTER_KILL)
+            if (info.missionType == MissionInfo.MISSION_TYPE.GANGSTER_KILL || info.missionType == MissionInfo.MISSION_TYPE.POLICE_KILL)
                 for (int g = 0; g < info.TotalPickPoints; g++)
                 {
                     var creator = Obj("GangsterSpawn" + (g + 1), m.transform, 3 * g, 0, 10 + 2 * g).AddComponent<GangsterCreator>();
@@ -373,14 +386,15 @@ public static class Scenes
                     creator.creatPosTranform = creator.transform;
                     creator.saicWayPoints = path;
                     creator.isMissionsGangster = true;
+                    creator.enemyState = EnemyScript.ENEMY_STATE.ATTACK;
                 }
             levelsManager.missioninfoList.Add(info);
         }
 
-        // Open world: two mission activators, their missions, a car and a checkpoint course.
+        // Open world: the mission activators, their missions, the cars and a checkpoint course.
         var ow = openWorld.transform;
         var handler = Obj("MissionHandler", ow).AddComponent<MissionHandler>();
-        var missions = new List<MissionManager>();
+        var missions = new MissionManager[15];
         var activators = new List<GameObject>();
         MissionCheckPoint Point(string name, Transform tasks, MissionManager.MisisonType type, float x, float z)
         {
@@ -409,7 +423,7 @@ public static class Scenes
             mm.missionTime = 90;
             mm.tasks = Obj("Mission" + number + "Tasks", root.transform);
             foreach (var s in steps) mm.checkPoints.Add(Point(s.name, mm.tasks.transform, s.type, s.x, s.z));
-            missions.Add(mm);
+            missions[number - 1] = mm;
             return mm;
         }
         var bombMission = Mission(1, "Bomb the van", false, 0, 20,
@@ -426,7 +440,23 @@ public static class Scenes
             ("M2Car", MissionManager.MisisonType.GetACar, 30, 20),
             ("M2Pickup", MissionManager.MisisonType.PickupOnCar, 30, 50),
             ("M2Drop", MissionManager.MisisonType.PointToGo, 30, 80));
-        levelsManager.OpenWorldMissions = missions.ToArray();
+        Mission(8, "Meet the sniper", false, 60, 0,
+            ("M8Friend", MissionManager.MisisonType.GoToFriend, 60, 30),
+            ("M8Briefcase", MissionManager.MisisonType.PickBriefcase, 80, 30));
+        Mission(11, "Chase the van", false, 0, -30,
+            ("M11Street", MissionManager.MisisonType.PointToGo, -20, -30),
+            ("M11Chase", MissionManager.MisisonType.ChaseCar, -40, -20));
+        var aiCar = Obj("AICar", ow, -50, 0, -20);
+        aiCar.tag = "AICar";
+        aiCar.AddComponent<Rigidbody>().isKinematic = true;
+        Box(aiCar, 2, 1.8f, 4, false);
+        Mission(15, "Take the briefcase", false, 60, -30,
+            ("M15Briefcase", MissionManager.MisisonType.PickBriefcase, 80, -30),
+            ("M15Friend", MissionManager.MisisonType.GoToFriend, 80, -60));
+        // Missions this scene does not hold: empty roots, so the list keeps its numbering.
+        for (int i = 0; i < missions.Length; i++)
+            if (missions[i] == null) missions[i] = Obj("Mission" + (i + 1), ow, active: false).AddComponent<MissionManager>();
+        levelsManager.OpenWorldMissions = missions;
         handler.missionPoints = activators.ToArray();
 
         // A root object: a GetACar step looks for AIVehicle on the root of the player in it.
@@ -453,13 +483,26 @@ public static class Scenes
         Box(weaponPickup, 1.5f, 1, 1.5f, true);
         var pick = weaponPickup.AddComponent<TPSA_PickObject>();
         pick.type = TPSA_Object.Type.Weapon; pick.WeaponId = 3;
-        var ammo = Obj("PistolAmmo", null, -6, 0, 6);
-        Box(ammo, 1.5f, 1, 1.5f, true);
-        var box = ammo.AddComponent<TPSA_PickObject>();
-        box.type = TPSA_Object.Type.BulletBox; box.BulletType = TPSA_BulletType.Type.Pistol; box.Quantity = 2; box.PickPosition = TPSA_PickPosition.Position.Middle;
+        foreach (var (name, z) in new[] { ("PistolAmmo", 6f), ("PistolAmmo2", 12f) })
+        {
+            var ammo = Obj(name, null, -6, 0, z);
+            Box(ammo, 1.5f, 1, 1.5f, true);
+            var box = ammo.AddComponent<TPSA_PickObject>();
+            box.type = TPSA_Object.Type.BulletBox; box.BulletType = TPSA_BulletType.Type.Pistol; box.Quantity = 2; box.PickPosition = TPSA_PickPosition.Position.Middle;
+        }
         var coin = Obj("Coin", null, 6, 0, 6);
         coin.tag = "PickUpItems";
         Box(coin, 1, 1, 1, true);
+        var coinCreator = Obj("CoinCreator", null, 40, 0, 40).AddComponent<ObjectCreator>();
+        coinCreator.ObjectToCreat = coin;
+        coinCreator.creatPosTranform = coinCreator.transform;
+
+        // Scene helpers: a swinging sign, a camera that watches the player, a marker at the start.
+        var sign = Obj("Sign", null, 0, 5, 0).AddComponent<Rotator>();
+        sign._Angle = 30; sign._Period = 0.5f;
+        Obj("WatchingCamera", null, 0, 5, -10).AddComponent<SmoothLookAt>().target = player.transform;
+        Box(Obj("StartMarker", null, 10, 0, -10), 1, 2, 1, true).gameObject.AddComponent<StartHider>();
+        Obj("MissionController").AddComponent<MissionController>();
 
         // Runs in Awake and turns on the mode's root, so it comes last.
         var modes = Obj("ModeSelection").AddComponent<ModeSelectionManager>();

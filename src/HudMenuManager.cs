@@ -235,6 +235,7 @@ public class HudMenuManager : MonoBehaviour {
 
 	public void GameOverByNoRevive()
 	{
+		AdsManager.isRevive = false;
 		if (MConstants.CurrentGameMode == MConstants.GAME_MODES.OPENWORLD) {
 			gameOverMenu.SetActive (true);
 			openWorldGameOverMenu.SetActive (true);

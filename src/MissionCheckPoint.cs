@@ -25,8 +25,8 @@ public class MissionCheckPoint : MonoBehaviour
     Vector3 playerPos;
     private GameObject playerCar;
     /// <summary>
-    /// Turns on OpenObjects, sets the information text, and always ends by deactivating this
-    /// checkpoint so it cannot fire again while hidden.
+    /// Turns on OpenObjects, sets the information text, and ends by deactivating this checkpoint so it
+    /// cannot fire again while hidden, except a GetACar point reached on foot.
     /// </summary>
     public void Mission()
     {
@@ -66,7 +66,9 @@ public class MissionCheckPoint : MonoBehaviour
 
             else
             {
+                // On foot the point stays, so the car can still be brought to it.
                 informationText.text = messageAfterTrigger;
+                return;
             }
         }
         else

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Mission countdown. Counts down while enabled and started and shows what is left. At zero it sets
-/// timeIsOver and ends the run as a death would in the current mode.
+/// timeIsOver and ends the run as a death would in the current mode. Switched off, it gets back the
+/// full time the scene gave it, so each timed mission starts from that.
 /// </summary>
 public class Timerscript : MonoBehaviour {
 	public static Timerscript instance;
@@ -12,14 +13,20 @@ public class Timerscript : MonoBehaviour {
 	public bool startTheTimer = true;
 	public Text timerText;
 	float startTime;
+	float fullTime;
 	bool counting;
 
 	void Awake () {
 		instance = this;
+		fullTime = time;
 	}
 
 	void OnEnable () {
 		counting = false;
+	}
+
+	void OnDisable () {
+		time = fullTime;
 	}
 
 	void Update () {
@@ -31,9 +38,9 @@ public class Timerscript : MonoBehaviour {
 			startTime = time;
 			counting = true;
 		}
-		time -= Time.deltaTime;
+		time = Mathf.Max (time - Time.deltaTime, 0);
+		timerText.text = Mathf.Floor (time / 60) + ":" + Mathf.Floor (time % 60).ToString ("00");
 		if (time <= 0) {
-			time = 0;
 			timeIsOver = true;
 			enabled = false;
 			if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL) {
@@ -43,7 +50,6 @@ public class Timerscript : MonoBehaviour {
 				HudMenuManager.instance.OpenWorldGameOver ();
 			}
 		}
-		timerText.text = Mathf.Floor (time / 60) + ":" + Mathf.Floor (time % 60).ToString ("00");
 	}
 
 	public void ResetTime () {

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -11,6 +13,7 @@ static class Game
 {
     public static void Start(MConstants.GAME_MODES mode, int level = 1)
     {
+        PlayerPrefs.path = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Advertisement.ready = false;

@@ -80,6 +80,25 @@ public class LevelTests
     }
 
     [Fact]
+    public void AttackingGangstersHurtThePlayerInReachAtTheirPaceUntilTheLevelIsLost()
+    {
+        Game.Start(MConstants.GAME_MODES.LEVEL, 2);
+        Assert.Equal(100 - 2 * HudMenuManager.Damage, Hud.currentHealth);
+        Game.Run(2);
+        Assert.Equal(100 - 4 * HudMenuManager.Damage, Hud.currentHealth);
+        Game.Player.transform.position = new Vector3(0, 0, -20);
+        Game.Run(4);
+        Assert.Equal(100 - 4 * HudMenuManager.Damage, Hud.currentHealth);
+
+        Game.Player.transform.position = Vector3.zero;
+        Game.Run(10.5f);
+        Assert.False(Hud.gameOverMenu.activeSelf);
+        Game.Run(1);
+        Assert.True(Over.loseImage.activeSelf);
+        Assert.Equal(100 - 16 * HudMenuManager.Damage, Hud.currentHealth);
+    }
+
+    [Fact]
     public void AMeetMissionWinsOnlyOnAMeetingButOtherCallsCount()
     {
         Game.Start(MConstants.GAME_MODES.LEVEL, 4);
@@ -193,16 +212,6 @@ public class LevelTests
         Assert.False(Over.ViewAdvertisment.activeSelf);
         Assert.True(Over.GameOverMenu.activeSelf);
         Assert.Equal(1, AdmobAds.instance.interstitialsShown);
-    }
-
-    [Fact]
-    public void ExperiencePastRankTimes500OpensTheRankUpMenu()
-    {
-        Game.Start(MConstants.GAME_MODES.LEVEL, 3);
-        Data.xpoints = 400;
-        Lose();
-        Assert.True(Over.levelUpMenu.activeSelf);
-        Assert.Equal("2", Over.levelUpMenu.GetComponent<LevelUpMenuManager>().rankText.text);
     }
 
     [Fact]

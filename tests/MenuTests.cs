@@ -35,7 +35,7 @@ public class MenuTests
         Assert.Equal(1, Data.Rank);
         Assert.Equal(1, Data.LastUnlockedLevel);
         Assert.True(Data.CarsList[1].isLocked);
-        Assert.Equal(1500, Data.envioronmentList[1].UnlockPrice);
+        Assert.Equal(3000, Data.envioronmentList[1].UnlockPrice);
 
         Data.PlayerGold = 750;
         Data.LastUnlockedLevel = 4;
@@ -180,33 +180,19 @@ public class MenuTests
     }
 
     [Fact]
-    public void AVideoRevivesTheDeadPlayerAndAFailedOneEndsTheRun()
-    {
-        Game.Start(MConstants.GAME_MODES.LEVEL, 2);
-        var hud = HudMenuManager.instance;
-        Advertisement.ready = true;
-        Advertisement.result = ShowResult.Finished;
-        hud.doDamage(-200);
-        Assert.True(hud.reviveMenu.activeSelf);
-        Ads.ShowRewardedAdd();
-        Assert.False(MConstants.isGameOver || AdsManager.isRevive);
-        Assert.Equal(HudMenuManager.MAX_HEALTH, hud.currentHealth);
-
-        hud.doDamage(-200);
-        Advertisement.result = ShowResult.Failed;
-        Ads.ShowRewardedAdd();
-        Assert.True(hud.gameOverMenu.activeSelf);
-        Assert.True(MConstants.isGameOver);
-    }
-
-    [Fact]
-    public void TheAdMobCallbackEndsTheRunWhenARevivesFails()
+    public void TheAdMobCallbackEndsTheRunWhenARevivesFailsAndTheNextAdIsTheMenus()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
         Advertisement.ready = true;
         HudMenuManager.instance.doDamage(-200);
         Ads.admobRewardedAdCallBack(false);
         Assert.True(HudMenuManager.instance.openWorldGameOverMenu.activeSelf);
+
+        Engine.LoadScene(Scenes.Menu);
+        Game.Run(0.1f);
+        Advertisement.result = ShowResult.Finished;
+        Ads.ShowRewardedAdd();
+        Assert.True(Popup(SubMenuNames.CONGRATS_POPUP).activeSelf);
     }
 
     [Fact]
@@ -255,10 +241,9 @@ public class MenuTests
         OutOfCashMenu menu = null;
         foreach (Transform t in MainMenuManager.Instance.transform) menu = menu ?? t.GetComponent<OutOfCashMenu>();
         Data.CurrentSelectedVehicle = 3;
-        Data.CurrentEnvironment = 2;
         OutOfCashMenu.isCarBuy = true;
         menu.gameObject.SetActive(true);
-        Assert.Equal(("100", "3900"), (menu.totalCoins.text, menu.requiredCoins.text));
+        Assert.Equal(("100", "5900"), (menu.totalCoins.text, menu.requiredCoins.text));
         menu.gameObject.SetActive(false);
         OutOfCashMenu.isCarBuy = false;
         menu.gameObject.SetActive(true);

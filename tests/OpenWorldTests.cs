@@ -16,18 +16,6 @@ public class OpenWorldTests
         Hud.StartMission();
     }
 
-    /// <summary>Seats the player in the car as the car asset would.</summary>
-    static GameObject SitInTheCar()
-    {
-        var car = Game.Find("MissionCar");
-        Game.Player.transform.SetParent(car.transform, false);
-        Game.Player.transform.localPosition = Vector3.zero;
-        Game.Player.rb.isKinematic = true;
-        Game.Player.PCollider.enabled = false;
-        car.GetComponent<AIVehicle>().vehicleStatus = VehicleStatus.Player;
-        return car;
-    }
-
     static void Drive(GameObject car, Vector3 to)
     {
         car.transform.position = to;
@@ -135,7 +123,8 @@ public class OpenWorldTests
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
         StartMission(2);
         Game.Run(2);
-        var car = SitInTheCar();
+        Program.Ride("MissionCar");
+        var car = Game.Find("MissionCar");
         var body = car.GetComponent<Rigidbody>();
         Drive(car, Game.Find("M2Car").transform.position);
         Assert.Equal(MissionManager.MisisonType.PickupOnCar, Mission.currentType);
@@ -178,7 +167,7 @@ public class OpenWorldTests
     }
 
     [Fact]
-    public void OnFootAGetACarPointOnlyShowsItsMessage()
+    public void OnFootAGetACarPointOnlyShowsItsMessageAndStaysForTheCar()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
         StartMission(2);
@@ -188,6 +177,11 @@ public class OpenWorldTests
         Assert.Null(Game.Find("M2Pickup"));
         Game.Run(1);
         Assert.Equal("M2Car reached", Info);
+
+        Game.Walk("Mission2Start");
+        Program.Ride("MissionCar");
+        Drive(Game.Find("MissionCar"), Game.Find("M2Car").transform.position);
+        Assert.Equal(MissionManager.MisisonType.PickupOnCar, Mission.currentType);
     }
 
     [Fact]
@@ -269,58 +263,52 @@ public class OpenWorldTests
         Assert.Equal("0:00", timer.timerText.text);
         Assert.Equal("TIME IS OVER", Hud.MissionfailText.text);
         Assert.True(Hud.openWorldGameOverMenu.activeSelf);
+
+        // A retry, after the time ran out or after a death, counts from the full time again.
+        for (int run = 0; run < 2; run++)
+        {
+            Hud.gameOverMenu.GetComponent<GameOverMenuManager>().Retry();
+            Hud.StartMission();
+            Game.Run(10);
+            Assert.InRange(timer.time, 119.9f - 10 * Time.timeScale, 120.1f - 10 * Time.timeScale);
+            Hud.doDamage(-101);
+            Assert.Equal("YOU DIED", Hud.MissionfailText.text);
+        }
     }
 
     [Fact]
     public void InMissionElevenClosingTheInfoPanelAfterTheChasePointReleasesTheAICar()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        var root = new GameObject("Mission11");
-        root.transform.SetParent(Game.Find("OpenWorldMode").transform, false);
-        root.SetActive(false);
-        var mission = root.AddComponent<MissionManager>();
-        mission.tasks = new GameObject("Mission11Tasks");
-        mission.tasks.transform.SetParent(root.transform, false);
-        var point = new GameObject("M11Chase");
-        point.transform.SetParent(mission.tasks.transform, false);
-        point.transform.localPosition = new Vector3(-40, 0, -20);
-        var box = point.AddComponent<BoxCollider>();
-        box.size = new Vector3(3, 2, 3);
-        box.isTrigger = true;
-        var chase = point.AddComponent<MissionCheckPoint>();
-        chase.type = MissionManager.MisisonType.ChaseCar;
-        chase.OpenObjects = new[] { Hud.informationPanel };
-        chase.informationText = Hud.informationPanel.GetComponent<ObjectiveTextTyper>().textComp;
-        mission.checkPoints = new List<MissionCheckPoint> { chase };
-        var aiCar = new GameObject("AICar");
-        aiCar.tag = "AICar";
-        aiCar.AddComponent<Rigidbody>().isKinematic = true;
-        MConstants.CurrentOpenWorldMission = 11;
-        root.SetActive(true);
-
+        StartMission(11);
+        var aiCar = Game.Find("AICar").GetComponent<Rigidbody>();
+        Game.Run(2);
+        Game.Walk("M11Street");
         Game.Walk("M11Chase");
-        Assert.True(chase.carChaseTriggered);
-        Assert.True(aiCar.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(MissionManager.MisisonType.ChaseCar, Mission.currentType);
+        Assert.True(Game.Find("M11Chase") == null && aiCar.isKinematic);
         Hud.CloseInfoPanel();
         Assert.False(Hud.informationPanel.activeSelf);
-        Assert.False(aiCar.GetComponent<Rigidbody>().isKinematic);
+        Assert.False(aiCar.isKinematic);
         Assert.True(MConstants.carChaseMissionStart);
     }
 
     [Fact]
-    public void MissionsEightAndFifteenStartWithWeaponsFourAndFive()
+    public void MissionsEightAndFifteenStartWithTheSniperAndTheAK47AndWinAtTheirLastStep()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        var root = LevelsManager.instance.OpenWorldMissions[0].gameObject;
-        MConstants.CurrentOpenWorldMission = 8;
-        root.SetActive(true);
+        StartMission(8);
         Assert.Equal("Sniper", Game.Weapons.CurrentSelectedWeapon.Name);
         Assert.Equal("SniperIcon", PlayerUIController.Instance.WeaponButton.sprite.name);
+        Game.Run(2);
+        Game.Walk("M8Friend");
+        Assert.Equal(MissionManager.MisisonType.PickBriefcase, Mission.currentType);
+        Game.Walk("M8Briefcase");
+        Game.Run(2.5f);
+        Assert.True(Hud.openWorldGameWinMenu.activeSelf);
 
-        root.SetActive(false);
-        Game.Weapons.Weapons[5].HasWeapon = true;
-        MConstants.CurrentOpenWorldMission = 15;
-        root.SetActive(true);
+        Hud.gameOverMenu.GetComponent<GameOverMenuManager>().NextMissionOk();
+        StartMission(15);
         Assert.Equal("AK47", Game.Weapons.CurrentSelectedWeapon.Name);
         Assert.Equal("AK47Icon", PlayerUIController.Instance.WeaponButton.sprite.name);
     }

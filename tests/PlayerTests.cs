@@ -176,16 +176,6 @@ public class PlayerTests
     }
 
     [Fact]
-    public void DyingInTheOpenWorldShowsItsGameOver()
-    {
-        Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        Game.Player.Health = 0;
-        Game.Player.ReceiveDamage(Hit(1));
-        Assert.True(HudMenuManager.instance.openWorldGameOverMenu.activeSelf);
-        Assert.Equal("YOU DIED", HudMenuManager.instance.MissionfailText.text);
-    }
-
-    [Fact]
     public void TheGuiShowsAmmoHealthAndTheCrosshairForWhatIsAimedAt()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);

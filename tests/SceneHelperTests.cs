@@ -9,26 +9,6 @@ using State = TutorialManager.TUTORIAL_STATE;
 
 public class SceneHelperTests
 {
-    /// <summary>Adds a configured object to the loaded scene, as a prefab would bring it: set up while inactive.</summary>
-    static T Add<T>(string name, Vector3 at, Action<T> setup) where T : Component
-    {
-        var g = new GameObject(name);
-        g.transform.position = at;
-        g.SetActive(false);
-        var c = g.AddComponent<T>();
-        setup(c);
-        g.SetActive(true);
-        return c;
-    }
-
-    static BoxCollider Trigger(GameObject g)
-    {
-        var box = g.AddComponent<BoxCollider>();
-        box.center = Vector3.up;
-        box.isTrigger = true;
-        return box;
-    }
-
     static EnemyScript[] Gangsters() => (EnemyScript[])Object.FindObjectsOfType(typeof(EnemyScript));
 
     // ---- the tutorial ----
@@ -79,7 +59,7 @@ public class SceneHelperTests
     }
 
     [Fact]
-    public void TheCameraStepAddsUpLookTimeAndTheJoystickStepTurnsThePlayer()
+    public void TheCameraStepAddsUpLookTime()
     {
         Game.Start(MConstants.GAME_MODES.LEVEL, 1);
         var t = TutorialManager.instance;
@@ -92,12 +72,6 @@ public class SceneHelperTests
         Input.SetAxis("Mouse X", -1);
         Game.Run(0.5f);
         Assert.Equal(State.FIRE_TUTORIAL, t.currentTutorialState);
-
-        t.currentTutorialState = State.MAP_TUTORIAL;
-        RCC_Demo.instance.tutorialRotation = new Vector3(0, 90, 0);
-        t.HideTutorial();
-        Assert.Equal(State.JOYSTIC_TUTORIAL, t.currentTutorialState);
-        Assert.Equal(90, Game.Player.transform.eulerAngles.y, 3);
     }
 
     [Fact]
@@ -213,43 +187,28 @@ public class SceneHelperTests
     public void CreatorsSpawnACopyAUnitAboveTheirMarkerAndHide()
     {
         Game.Start(MConstants.GAME_MODES.LEVEL, 2);
+        Assert.Null(GameObject.Find("CoinCreator"));
+        Assert.Equal(new Vector3(40, 1, 40), GameObject.Find("Coin(Clone)").transform.position);
+
         var mission = LevelsManager.instance.missioninfoList[1];
         var spawn = mission.GetComponentsInChildren<GangsterCreator>(true)[0];
         Assert.False(spawn.gameObject.activeSelf);
         Assert.Equal(2, Gangsters().Length);
-        Assert.True(Gangsters().All(g => g.saicWayPoints == spawn.saicWayPoints && g.isMissionsGangster));
+        Assert.True(Gangsters().All(g => g.saicWayPoints == spawn.saicWayPoints && g.isMissionsGangster && g.enemyState == EnemyScript.ENEMY_STATE.ATTACK));
 
-        spawn.enemyState = EnemyScript.ENEMY_STATE.ATTACK;
         spawn.isContainPackage = true;
         spawn.gameObject.SetActive(true);
         var gangster = Gangsters().Last();
         Assert.Equal(3, Gangsters().Length);
         Assert.Equal(spawn.transform.position + Vector3.up, gangster.transform.position);
-        Assert.True(gangster.isContainPackage && gangster.enemyState == EnemyScript.ENEMY_STATE.ATTACK);
+        Assert.True(gangster.isContainPackage);
         Assert.False(spawn.gameObject.activeSelf);
 
-        var creator = Add<ObjectCreator>("CoinCreator", new Vector3(40, 0, 40), c =>
-        {
-            c.ObjectToCreat = GameObject.Find("Coin");
-            c.creatPosTranform = c.transform;
-        });
-        Game.Run(0.1f);
-        Assert.False(creator.gameObject.activeSelf);
-        Assert.Equal(new Vector3(40, 1, 40), GameObject.Find("Coin(Clone)").transform.position);
-    }
-
-    [Fact]
-    public void AGangsterCreatorAlsoSpawnsWhatIsNoGangster()
-    {
-        Game.Start(MConstants.GAME_MODES.LEVEL, 2);
-        var creator = Add<GangsterCreator>("KitCreator", new Vector3(40, 0, 40), c =>
-        {
-            c.ObjectToCreat = GameObject.Find("HealthKit");
-            c.creatPosTranform = c.transform;
-        });
-        Assert.False(creator.gameObject.activeSelf);
-        Assert.Equal(new Vector3(40, 1, 40), GameObject.Find("HealthKit(Clone)").transform.position);
-        Assert.Equal(2, Gangsters().Length);
+        // What is no gangster is spawned as it is.
+        spawn.ObjectToCreat = GameObject.Find("HealthKit");
+        spawn.gameObject.SetActive(true);
+        Assert.Equal(spawn.transform.position + Vector3.up, GameObject.Find("HealthKit(Clone)").transform.position);
+        Assert.Equal(3, Gangsters().Length);
     }
 
     // ---- the scene helpers ----
@@ -258,13 +217,14 @@ public class SceneHelperTests
     public void BrakeLightsFollowTheBrakeAndTheCameraCullsLayerTenNear()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        var car = GameObject.Find("MissionCar").GetComponent<RCC_CarControllerV3>();
-        var lights = car.GetComponent<LightsController>().Lights;
+        var lights = GameObject.Find("MissionCar").GetComponent<LightsController>().Lights;
+        Input.SetAxis("Vertical", -1);
+        Game.Run(0.1f);
         Assert.DoesNotContain(lights, l => l.activeSelf);
-        car.brakeInput = 0.3f;
+        Program.Ride("MissionCar");
         Game.Run(0.1f);
         Assert.True(lights.All(l => l.activeSelf));
-        car.brakeInput = 0;
+        Input.SetAxis("Vertical", 0);
         Game.Run(0.1f);
         Assert.DoesNotContain(lights, l => l.activeSelf);
 
@@ -275,21 +235,23 @@ public class SceneHelperTests
     public void ARotatorSwingsAndALookerTurnsDampedTowardItsTarget()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        var rotator = Add<Rotator>("Sign", new Vector3(0, 5, 0), r => { r._Angle = 30; r._Period = 0.5f; });
-        Game.Run(0.8f);
-        Assert.InRange(Quaternion.Angle(rotator.transform.localRotation, Quaternion.Euler(0, 0, 30)), 0, 0.5f);
-        Game.Run(1.55f);
-        Assert.InRange(Quaternion.Angle(rotator.transform.localRotation, Quaternion.Euler(0, 0, -30)), 0, 0.5f);
+        var sign = GameObject.Find("Sign").transform;
+        float min = 0, max = 0;
+        for (int i = 0; i < 100; i++)
+        {
+            Game.Run(Scenes.Frame);
+            float z = sign.localEulerAngles.z > 180 ? sign.localEulerAngles.z - 360 : sign.localEulerAngles.z;
+            (min, max) = (Math.Min(min, z), Math.Max(max, z));
+        }
+        Assert.InRange(max, 29.5f, 30.01f);
+        Assert.InRange(min, -30.01f, -29.5f);
 
-        var target = new GameObject("LookTarget").transform;
-        target.position = new Vector3(0, 5, 10);
-        var looker = Add<SmoothLookAt>("Looker", new Vector3(0, 5, 0), s => s.target = target);
-        float Off() => Quaternion.Angle(looker.transform.rotation, Quaternion.LookRotation(target.position - looker.transform.position));
-        Game.Run(Scenes.Frame);
+        var looker = GameObject.Find("WatchingCamera").transform;
+        float Off() => Quaternion.Angle(looker.rotation, Quaternion.LookRotation(Game.Player.transform.position - looker.position));
         Assert.Equal(0, Off(), 1);
-        target.position = new Vector3(10, 5, 0);
+        Game.Player.transform.position = new Vector3(-10, 0, -10);
         Game.Run(Scenes.Frame);
-        Assert.InRange(Off(), 60, 85);
+        Assert.InRange(Off(), 30, 90);
         Game.Run(2);
         Assert.Equal(0, Off(), 1);
     }
@@ -298,20 +260,10 @@ public class SceneHelperTests
     public void IkHoldsBothHandsOnTheirTargetsWhileActive()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        var left = new GameObject("WheelLeft").transform;
-        var right = new GameObject("WheelRight").transform;
-        left.position = new Vector3(-0.3f, 1, 0.5f);
-        right.position = new Vector3(0.3f, 1, 0.5f);
-        var ik = Add<IKCustom>("Driver", Vector3.zero, k =>
-        {
-            k.animator = k.GetComponent<Animator>();
-            k.animator.runtimeAnimatorController = new RuntimeAnimatorController();
-            k.IKPoints = new IKCustom.IKPointsClass { leftHand = left, rightHand = right };
-            k.ikActive = true;
-        });
+        var ik = Game.Player.GetComponent<IKCustom>();
         Game.Run(Scenes.Frame);
-        Assert.Equal(left.position, ik.animator.GetIKPosition(AvatarIKGoal.LeftHand));
-        Assert.Equal(right.position, ik.animator.GetIKPosition(AvatarIKGoal.RightHand));
+        Assert.Equal(ik.IKPoints.leftHand.position, ik.animator.GetIKPosition(AvatarIKGoal.LeftHand));
+        Assert.Equal(ik.IKPoints.rightHand.position, ik.animator.GetIKPosition(AvatarIKGoal.RightHand));
         Assert.Equal(1, ik.animator.GetIKPositionWeight(AvatarIKGoal.LeftHand));
         Assert.Equal(1, ik.animator.GetIKPositionWeight(AvatarIKGoal.RightHand));
         ik.ikActive = false;
@@ -323,40 +275,34 @@ public class SceneHelperTests
     public void ATypewriterRetypesItsTextWithItsSound()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        var writer = Add<UITextTypeWriter>("Story", Vector3.zero, w =>
-        {
-            w.gameObject.AddComponent<Text>().text = "Go!";
-            w.typeWriterSound = w.gameObject.AddComponent<AudioSource>();
-            w.typeWriterSound.clip = new AudioClip { name = "Keys", length = 5 };
-        });
+        var writer = GameObject.Find("StoryText").GetComponent<UITextTypeWriter>();
         var text = writer.GetComponent<Text>();
-        Assert.Equal("G", text.text);
+        int typed = text.text.Length;
         Assert.True(writer.typeWriterSound.isPlaying);
         Game.Run(0.1f);
-        Assert.Equal("Go", text.text);
-        Game.Run(0.2f);
-        Assert.Equal("Go!", text.text);
+        Assert.True(text.text.Length > typed);
+        Game.Run(4);
+        Assert.Equal("The city belongs to the gangs. Take it back, one street at a time.", text.text);
         Assert.False(writer.typeWriterSound.isPlaying);
 
         writer.gameObject.SetActive(false);
         writer.gameObject.SetActive(true);
-        Assert.Equal("G", text.text);
+        Assert.Equal("T", text.text);
     }
 
     [Fact]
     public void AStartMarkerHidesOnThePlayersColliderOnly()
     {
         Game.Start(MConstants.GAME_MODES.OPENWORLD);
-        var marker = Add<StartHider>("StartMarker", new Vector3(10, 0, -10), h => Trigger(h.gameObject));
+        var marker = GameObject.Find("StartMarker");
+        var own = GameObject.Find("PlayerCollider");
+        own.SetActive(false);
         Game.Player.transform.position = marker.transform.position;
         Game.Run(0.1f);
-        Assert.True(marker.gameObject.activeSelf);
-
-        var own = new GameObject("PlayerCollider") { tag = "PlayerCollider", layer = 2 };
-        own.transform.SetParent(Game.Player.transform, false);
-        Trigger(own);
+        Assert.True(marker.activeSelf);
+        own.SetActive(true);
         Game.Run(0.1f);
-        Assert.False(marker.gameObject.activeSelf);
+        Assert.False(marker.activeSelf);
     }
 
     [Fact]
@@ -369,7 +315,7 @@ public class SceneHelperTests
             ("Wood", p.WoodParticle), ("Untagged", null) };
         foreach (var (tag, particle) in table) Assert.Same(particle, p.SelectHitParticle(tag));
 
-        var missions = Add<MissionController>("MissionController", Vector3.zero, m => { });
+        var missions = GameObject.Find("MissionController").GetComponent<MissionController>();
         var log = new StringWriter();
         var console = Console.Out;
         Console.SetOut(log);

@@ -25,9 +25,10 @@ public class WeaponTests
 
         Game.Press(KeyCode.Alpha2);
         Game.Press(KeyCode.Alpha2);
+        Game.Press(KeyCode.Alpha2);
         Assert.Equal("Knife", weapons.CurrentSelectedWeapon.Name);
         Assert.True(weapons.Weapons[0].WeaponGM.activeSelf);
-        Assert.False(weapons.Weapons[4].WeaponGM.activeSelf);
+        Assert.False(weapons.Weapons[5].WeaponGM.activeSelf);
 
         Game.Press(KeyCode.Alpha1);
         Assert.Equal("Knife", weapons.CurrentSelectedWeapon.Name);
@@ -190,13 +191,15 @@ public class WeaponTests
     {
         Game.Start(MConstants.GAME_MODES.LEVEL, 2);
         var pistol = Game.Weapons.Weapons[1];
-        pistol.BulletBoxCount = 4;
-        Game.Walk("PistolAmmo");
-        Game.Press(KeyCode.E);
-        Game.Run(1);
+        foreach (var box in new[] { "PistolAmmo", "PistolAmmo2" })
+        {
+            Game.Walk(box);
+            Game.Press(KeyCode.E);
+            Game.Run(1.2f);
+            Assert.Null(GameObject.Find(box));
+        }
         Assert.Equal(pistol.BulletBoxMax, pistol.BulletBoxCount);
         Assert.Equal(2, Game.Weapons.Weapons[5].BulletBoxCount);
-        Assert.Null(GameObject.Find("PistolAmmo"));
     }
 
     [Fact]

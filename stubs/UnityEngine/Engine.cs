@@ -47,9 +47,11 @@ namespace UnityEngine
 
         internal static void RequestScene(string name) => pendingScene = name;
 
-        /// <summary>Ends every object, kept ones too, and every pending call: a clean engine for the next run.</summary>
+        /// <summary>Ends every object, kept ones too, and every pending call: a clean engine for the next run,
+        /// which reads the saved preferences again.</summary>
         public static void Reset()
         {
+            PlayerPrefs.Unload();
             foreach (var g in Objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
             kept.Clear(); invokes.Clear(); destroys.Clear();
             pendingScene = null;

@@ -3,6 +3,7 @@
 // immediate-mode GUI and the script attributes. Nothing is rendered or heard.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 
@@ -54,15 +55,26 @@ namespace UnityEngine
             Console.WriteLine("Exception: " + string.Join(Environment.NewLine, exception.ToString().Split(Environment.NewLine).Take(2)));
     }
 
-    /// <summary>Preferences kept in memory for the life of the process.</summary>
+    /// <summary>Preferences kept in one file, as the engine keeps them on the device: read on first use,
+    /// written by Save. The file is in the user's local application data folder unless a host points
+    /// `path` elsewhere.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, string> values = new Dictionary<string, string>();
+        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CityGangster", "PlayerPrefs.json");
+        static Dictionary<string, string> loaded;
+        static Dictionary<string, string> values => loaded ??= File.Exists(path)
+            ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static string GetString(string key) => values.TryGetValue(key, out var v) ? v : string.Empty;
         public static void SetString(string key, string value) => values[key] = value;
-        public static void Save() { }
-        public static void DeleteAll() => values.Clear();
+        public static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, JsonSerializer.Serialize(values));
+        }
+        public static void DeleteAll() => loaded = new Dictionary<string, string>();
+        /// <summary>Forgets what was read, so the next session reads the file again.</summary>
+        internal static void Unload() => loaded = null;
     }
 
     public static class JsonUtility
@@ -145,6 +157,13 @@ namespace UnityEngine
         public static readonly List<(Rect position, Texture image)> drawn = new List<(Rect, Texture)>();
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) =>
             drawn.Add((position, image));
+    }
+
+    public static class Resources
+    {
+        /// <summary>Every loaded object of that type, hidden ones too.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
+            Engine.Objects.SelectMany(g => g.components).Where(c => !c.destroyed).OfType<T>().ToArray();
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
