@@ -349,7 +349,7 @@ public static class Scenes
         tutorial.FireTutorialBtToH = new[] { ui.Crouch };
         tutorial.joysticTutorialBtToH = new[] { ui.Jump };
         tutorial.RideTutorialBtToH = new[] { ui.Run };
-        tutorial.SkipTutorialBtToH = new[] { ui.AimButton, ui.WeaponButton.gameObject, ui.Crouch, ui.Jump, ui.Run };
+        tutorial.SkipTutorialBtToH = new[] { ui.AimButton, ui.WeaponButton.gameObject, ui.Crouch, ui.Jump, ui.Run, tutorial.minimap };
 
         var levels = Obj("LevelsManager");
         var levelsManager = levels.AddComponent<LevelsManager>();

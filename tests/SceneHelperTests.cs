@@ -106,6 +106,7 @@ public class SceneHelperTests
         Assert.Equal(State.DONE, t.currentTutorialState);
         Assert.False(t.WeaponTutorialText.activeSelf || t.skipButton.activeSelf || Game.Player.isAimPRessed);
         Assert.True(t.SkipTutorialBtToH.All(b => b.activeSelf));
+        Assert.True(t.minimap.activeSelf);
         Assert.True(HudMenuManager.instance.missionMenu.activeSelf);
     }
 
