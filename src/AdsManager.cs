@@ -72,7 +72,7 @@ public class AdsManager : MonoBehaviour {
     {
         if (!MConstants.isAmazon)
         {
-            if (AdmobAds.instance.IsInterstitialAvailable())
+            if (!AdmobAds.instance.IsInterstitialAvailable())
                 AdmobAds.instance.RequestInterstitial();
         }
     }

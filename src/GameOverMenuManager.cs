@@ -149,15 +149,18 @@ public class GameOverMenuManager : MonoBehaviour {
 			HudMenuManager.instance.loading.SetActive (true);
 			// The scene switch completes after this frame, so the analytics calls below still run.
 			Application.LoadLevel (MConstants.Env_1);
-			UnityAnalyticsScript.instance.AddUnityEvent ("level_start", new Dictionary<string,object>(){{"level_index",string.Empty+MConstants.CurrentLevelNumber}});
-			UnityAnalyticsScript.instance.AddUnityEvent ("GameOverRetry", new Dictionary<string,object> () {
-			});
+			if (UnityAnalyticsScript.instance) {
+				UnityAnalyticsScript.instance.AddUnityEvent ("level_start", new Dictionary<string,object>(){{"level_index",string.Empty+MConstants.CurrentLevelNumber}});
+				UnityAnalyticsScript.instance.AddUnityEvent ("GameOverRetry", new Dictionary<string,object> () {
+				});
+			}
 			
 		} else if (MConstants.CurrentGameMode == MConstants.GAME_MODES.OPENWORLD) {
 		// In open world, retry resets the mission in place without reloading the scene. It rewinds
 		// to point 0, hides finished activators and replays the activator's dialogue.
 		Debug.Log("retry clicked");
-			UnityAnalyticsScript.instance.AddUnityEvent ("level_start_m", new Dictionary<string,object>(){{"level_index",string.Empty+PlayerDataController.Instance.playerData.MissionCompleteCount}});
+			if (UnityAnalyticsScript.instance)
+				UnityAnalyticsScript.instance.AddUnityEvent ("level_start_m", new Dictionary<string,object>(){{"level_index",string.Empty+PlayerDataController.Instance.playerData.MissionCompleteCount}});
 			HudMenuManager.instance.openWorldGameOverMenu.SetActive (false);
 			HudMenuManager.instance.gameOverMenu.SetActive (false);
 			LevelsManager.instance.timeToActivate.SetActive (false);
@@ -222,7 +225,9 @@ public class GameOverMenuManager : MonoBehaviour {
 		HudMenuManager.instance.loading.SetActive (true);
 		MainMenuManager.isGoToGrage = true;
 		Application.LoadLevel ("UIScene");
-		UnityAnalyticsScript.instance.AddUnityEvent ("GameOverExit", new Dictionary<string,object>() {});
+		if (UnityAnalyticsScript.instance) {
+			UnityAnalyticsScript.instance.AddUnityEvent ("GameOverExit", new Dictionary<string,object>() {});
+		}
 	}
 
 	/// <summary>
@@ -234,12 +239,12 @@ public class GameOverMenuManager : MonoBehaviour {
 			
 			SkipUI.SetActive(false);
 			PlayerDataController.Instance.playerData.PlayerGold -= 500;
-			PlayerDataController.Instance.Save();
 			if(MConstants.CurrentLevelNumber == PlayerDataController.Instance.playerData.LastUnlockedLevel)
 			{
 				PlayerDataController.Instance.playerData.LastUnlockedLevel++;
 				PlayerDataController.Instance.playerData.currentSelectLevel++;
 			}
+			PlayerDataController.Instance.Save();
 			MConstants.CurrentLevelNumber = PlayerDataController.Instance.playerData.currentSelectLevel;
 			Retry();
 	}
@@ -303,6 +308,8 @@ public class GameOverMenuManager : MonoBehaviour {
 	{
 		missionClearedUI.SetActive (false);
 		Application.OpenURL (MConstants.MORE_GAMES_URL);
-		UnityAnalyticsScript.instance.AddUnityEvent ("More Games", new Dictionary<string,object>() {});
+		if (UnityAnalyticsScript.instance) {
+			UnityAnalyticsScript.instance.AddUnityEvent ("More Games", new Dictionary<string,object>() {});
+		}
 	}
 }

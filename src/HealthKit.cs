@@ -10,6 +10,9 @@ public class HealthKit : MonoBehaviour {
 		if(other.gameObject.CompareTag("PlayerCollider") || other.transform.root.GetComponent<PlayerScript>() || other.transform.root.GetComponentInChildren<PlayerScript>())
 		{
 			HudMenuManager.instance.currentHealth += healthToIncrease;
+			if (HudMenuManager.instance.currentHealth > HudMenuManager.MAX_HEALTH) {
+				HudMenuManager.instance.currentHealth = HudMenuManager.MAX_HEALTH;
+			}
 			HudMenuManager.instance.refreshHealth();
 			gameObject.transform.root.gameObject.SetActive(false);
 		}

@@ -104,7 +104,7 @@ public class HudMenuManager : MonoBehaviour {
 		currentHealth += damage; 
 		refreshHealth ();
 		if (currentHealth < 0) {
-			if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL) {
+			if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL || MConstants.CurrentGameMode == MConstants.GAME_MODES.SURVIVAL) {
 				MConstants.isPlayerWin = false;
 				instance.GameOver ();
 			}
@@ -184,7 +184,9 @@ public class HudMenuManager : MonoBehaviour {
 			// Logs the count before the increment below, so the first mission reports index 0.
 			UnityAnalyticsScript.instance.AddUnityEvent ("level_complete_m", new Dictionary<string,object>(){{"level_index",string.Empty+PlayerDataController.Instance.playerData.MissionCompleteCount}});
 		}
-		PlayerDataController.Instance.playerData.MissionCompleteCount++;
+		if (PlayerDataController.Instance != null) {
+			PlayerDataController.Instance.playerData.MissionCompleteCount++;
+		}
 	}
 
 	void OpenAllMissionPoints()
@@ -203,7 +205,7 @@ public class HudMenuManager : MonoBehaviour {
 
 	public void StartMission()
 	{
-		if(PlayerDataController.Instance != null){
+		if(PlayerDataController.Instance != null && UnityAnalyticsScript.instance){
 			UnityAnalyticsScript.instance.AddUnityEvent ("level_start_m", new Dictionary<string,object>(){{"level_index",string.Empty+PlayerDataController.Instance.playerData.MissionCompleteCount}});
 		}
 		GameController.Instance.activatedMissionHandler.GetComponent<MissionActivator>().StartMission();

@@ -31,9 +31,11 @@ public class IKCustom : MonoBehaviour {
 					animator.SetIKRotation(AvatarIKGoal.RightHand , IKPoints.rightHand.rotation);
 				}
 			} else {
-				// The inactive branch zeroes only the right-hand weights.
+				// The inactive branch zeroes the weights of both hands.
 				animator.SetIKPositionWeight(AvatarIKGoal.RightHand , 0);
 				animator.SetIKRotationWeight(AvatarIKGoal.RightHand , 0);
+				animator.SetIKPositionWeight(AvatarIKGoal.LeftHand , 0);
+				animator.SetIKRotationWeight(AvatarIKGoal.LeftHand , 0);
 			}
 		}
 	}

@@ -55,7 +55,8 @@ public class MissionCheckPoint : MonoBehaviour
                 if (GameController.Instance.currentMissionTask.GetComponent<MissionCheckPoint>().OpenObjects != null)
                 {
                     GameController.Instance.missionManager.OpenMission();
-                    GameController.Instance.currentMissionTask.GetComponent<MissionCheckPoint>().OpenObjects[0].gameObject.SetActive(true);
+                    if (GameController.Instance.currentMissionTask.GetComponent<MissionCheckPoint>().OpenObjects.Length > 0)
+                        GameController.Instance.currentMissionTask.GetComponent<MissionCheckPoint>().OpenObjects[0].gameObject.SetActive(true);
                 }
                 else
                 {

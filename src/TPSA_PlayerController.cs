@@ -445,7 +445,7 @@ public class TPSA_PlayerController : MonoBehaviour
         }
         for (int i = 0; i < flightParticles.Length; i++)
         {
-            flightParticles[i].SetActive(doFly);
+            flightParticles[i].SetActive(isFlying);
         }
         PlayerUIController.Instance.FlyingControlls(isFlying);
     }
@@ -835,7 +835,7 @@ public class TPSA_PlayerController : MonoBehaviour
             Heal();
         }
 
-        if (CF2Input.GetKeyDown(KeyCode.E) && canInteract())
+        if (!CanPickup && CF2Input.GetKeyDown(KeyCode.E) && canInteract())
         {
             Roll();
         }
@@ -1049,7 +1049,7 @@ public class TPSA_PlayerController : MonoBehaviour
             if (Physics.Raycast(start, dirToHit, out rh, distToHit))
             {
                 PredictionLine.SetPosition(i, rh.point);
-                PredictionLine.SetVertexCount(i);
+                PredictionLine.SetVertexCount(i + 1);
                 break;
             }
             start = point;
@@ -1228,7 +1228,8 @@ public class TPSA_PlayerController : MonoBehaviour
 
                 jumpType = jT;
 
-                bool h = Physics.Raycast(middle, PTransform.forward, out hit, distanceCheck);
+                RaycastHit upperHit;
+                bool h = Physics.Raycast(middle, PTransform.forward, out upperHit, distanceCheck);
 
                 if (!h && jumpType == "JumpOver")
                 {
@@ -1244,7 +1245,7 @@ public class TPSA_PlayerController : MonoBehaviour
                     return true;
                 }
 
-                bool s = Physics.Raycast(top, PTransform.forward, out hit, distanceCheck);
+                bool s = Physics.Raycast(top, PTransform.forward, out upperHit, distanceCheck);
                 if (!s && h && jumpType == "JumpWall")
                 {
                     PTransform.forward = -hit.normal;
@@ -1626,7 +1627,7 @@ public class TPSA_PlayerController : MonoBehaviour
                 }
             }
 
-            if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL || MConstants.CurrentGameMode == default(MConstants.GAME_MODES))
+            if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL || MConstants.CurrentGameMode == default(MConstants.GAME_MODES) || MConstants.CurrentGameMode == MConstants.GAME_MODES.SURVIVAL)
             {
                 MConstants.isPlayerWin = false;
                 HudMenuManager.instance.GameOver();

@@ -167,7 +167,7 @@ public class TPSA_WeaponController : MonoBehaviour
                         {
                             text = CurrentSelectedWeapon.Crosshair;
                         }
-                        GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.g, 0.5f);
+                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
                         // The crosshair is centred on screen. For example, with a width of 1920
                         // and a size of 80, x is 960 - 40 = 920.
                         GUI.DrawTexture(new Rect(Screen.width / 2 - (crosshairCurretSize * 0.5f), (Screen.height / 2) - crosshairCurretSize * 0.5f, crosshairCurretSize, crosshairCurretSize), text, ScaleMode.ScaleToFit, true, 0);
@@ -181,7 +181,7 @@ public class TPSA_WeaponController : MonoBehaviour
                         {
                             text = CurrentSelectedWeapon.Crosshair;
                         }
-                        GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.g, 0.5f);
+                        GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
                         GUI.DrawTexture(new Rect(Screen.width / 2 - (crosshairCurretSize * 0.5f), (Screen.height / 2) - crosshairCurretSize * 0.5f, crosshairCurretSize, crosshairCurretSize), text, ScaleMode.ScaleToFit, true, 0);
                         GUI.color = previousColor;
                     }
@@ -296,7 +296,7 @@ public class TPSA_WeaponController : MonoBehaviour
             //Deactivate Iks
             PController.IKArmSolver.IsActive = false;
             DeactivateSelectedWeapon();
-            DeactivateAllWeapons();
+            DeactivateAllWeapons(false);
         }
     }
 
@@ -339,8 +339,8 @@ public class TPSA_WeaponController : MonoBehaviour
         }
         else
         {
-            // Select first weapon if there is no weapon selected.
-            SelectWeaponByIndex(0);
+            // Select the first owned weapon if there is no weapon selected.
+            SelectWeaponByIndex(Array.FindIndex(Weapons, w => w.HasWeapon));
         }
     }
 
@@ -379,8 +379,8 @@ public class TPSA_WeaponController : MonoBehaviour
         }
         else
         {
-            // Select last weapon if there is no weapon selected.
-            SelectWeaponByIndex((Weapons.Length - 1));
+            // Select the last owned weapon if there is no weapon selected.
+            SelectWeaponByIndex(Array.FindLastIndex(Weapons, w => w.HasWeapon));
         }
     }
 
@@ -537,7 +537,7 @@ public class TPSA_WeaponController : MonoBehaviour
     /// <summary>
     /// Deactivates all weapons.
     /// </summary>
-    public void DeactivateAllWeapons()
+    public void DeactivateAllWeapons(bool selectFirst = true)
     {
         for (int i = 0; i < Weapons.Length; i++) // Paths each weapon on property.
         {
@@ -558,10 +558,13 @@ public class TPSA_WeaponController : MonoBehaviour
 
         CurrentSelectedWeapon = null;
         PController.WeaponId = 0;
-        // After clearing the selection this reselects index 0 whenever the player owns it.
-        // "Deactivate all" therefore ends on the first weapon, and the forward and backward cycles
-        // wrap back to it.
-        SelectWeaponByIndex(0);
+        // After clearing the selection this reselects index 0 whenever the player owns it, unless
+        // selectFirst is false. "Deactivate all" therefore ends on the first weapon, and the forward
+        // and backward cycles wrap back to it.
+        if (selectFirst)
+        {
+            SelectWeaponByIndex(0);
+        }
         SetGunSprite();
     }
 
@@ -736,6 +739,7 @@ public class TPSA_WeaponController : MonoBehaviour
             if (wpConfig.WeaponId == weaponId) // Check if current weapon is the same id player collided.
             {
                 wpConfig.HasWeapon = true; // Activate weapon boolean. 
+                DeactivateSelectedWeapon(); // Hides the weapon held until now.
                 SelectWeapon(weaponId); // Selects weapon as current weapon.
             }
         }
@@ -775,6 +779,7 @@ public class TPSA_WeaponController : MonoBehaviour
             RaycastHit mouseHit;
             Ray mouseRay = Camera.main.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
             bool hitCollider = false;
+            enemyDetected = false;
             // If camera raycast hits something.
             if (Physics.Raycast(mouseRay.origin, mouseRay.direction, out mouseHit, _range))
             {

@@ -104,7 +104,7 @@ public class TutorialManager:MonoBehaviour{
 	}
 		
 	public void HideTutorial() {
-        if (MConstants.CurrentLevelNumber > 1 || MConstants.CurrentGameMode == MConstants.GAME_MODES.CAR_TOUNAMENT)
+        if (MConstants.CurrentLevelNumber > 1 || MConstants.CurrentGameMode == MConstants.GAME_MODES.CAR_TOUNAMENT || MConstants.CurrentGameMode == MConstants.GAME_MODES.OPENWORLD)
         {
             return;
         }

@@ -19,6 +19,14 @@ public class UITextTypeWriter : MonoBehaviour {
         typeWriterSound.Play();
 		StartCoroutine("PlayText");
 	}
+	/// <summary>
+	/// A disable before the typing ends puts the whole story back, so the next enable retypes it all.
+	/// </summary>
+	void OnDisable()
+	{
+		txt.text = story;
+		typeWriterSound.Stop();
+	}
 	IEnumerator PlayText()
 	{
 		foreach (char c in story) {

@@ -46,6 +46,10 @@ public class LevelTests
         Assert.True(Over.loseImage.activeSelf);
         Assert.False(Over.winImage.activeSelf);
         Assert.Equal("YOU DIED", Hud.LevelfailText.text);
+
+        Game.Start(MConstants.GAME_MODES.SURVIVAL);
+        Lose();
+        Assert.True(Hud.gameOverMenu.activeSelf);
     }
 
     [Fact]
@@ -265,6 +269,7 @@ public class LevelTests
         Assert.False(Over.SkipUI.activeSelf);
         Assert.Equal(gold - 500, Data.PlayerGold);
         Assert.Equal(2, Data.LastUnlockedLevel);
+        Assert.Equal(2, JsonUtility.FromJson<PlayerDataSerializeable>(PlayerPrefs.GetString("PlayerData")).LastUnlockedLevel);
         Reloaded(2);
 
         MConstants.CurrentLevelNumber = 1;

@@ -196,13 +196,13 @@ public class MenuTests
     }
 
     [Fact]
-    public void VideoCallsPlayWhenReadyAndInterstitialsAreRequestedAsCoded()
+    public void VideoCallsPlayWhenReadyAndAnInterstitialIsRequestedOnlyWhenNoneIsLoaded()
     {
         StartMenu();
         Ads.ShowUnityAds();
         Ads.ShowVideosAd();
         Ads.RequestInterstitial();
-        Assert.Equal(0, Advertisement.shown + AdmobAds.instance.interstitialRequests);
+        Assert.Equal((0, 1), (Advertisement.shown, AdmobAds.instance.interstitialRequests));
         Advertisement.ready = AdmobAds.instance.interstitialReady = true;
         Ads.ShowUnityAds();
         Ads.ShowVideosAd();

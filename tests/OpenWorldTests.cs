@@ -59,6 +59,12 @@ public class OpenWorldTests
         Game.Walk("Mission2Start");
         Game.Walk("MissionActivator2");
         Assert.True(Hud.wantToStartMissionDial.activeSelf);
+
+        // A scene without the analytics service still starts the mission.
+        UnityAnalyticsScript.instance = null;
+        Hud.StartMission();
+        Assert.Null(Game.Find("MissionActivator2"));
+        Assert.False(Hud.wantToStartMissionDial.activeSelf);
     }
 
     [Fact]
@@ -180,8 +186,10 @@ public class OpenWorldTests
 
         Game.Walk("Mission2Start");
         Program.Ride("MissionCar");
+        Game.Find("M2Car").GetComponent<MissionCheckPoint>().OpenObjects = new GameObject[0];
         Drive(Game.Find("MissionCar"), Game.Find("M2Car").transform.position);
         Assert.Equal(MissionManager.MisisonType.PickupOnCar, Mission.currentType);
+        Assert.Null(Game.Find("M2Car"));
     }
 
     [Fact]

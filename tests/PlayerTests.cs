@@ -173,6 +173,11 @@ public class PlayerTests
         Game.Run(1.1f);
         Assert.True(HudMenuManager.instance.gameOverMenu.activeSelf);
         Assert.Equal("YOU DIED", HudMenuManager.instance.LevelfailText.text);
+
+        Game.Start(MConstants.GAME_MODES.SURVIVAL);
+        Game.Player.Health = 10;
+        Game.Player.ReceiveDamage(Hit(30));
+        Assert.True(MConstants.isGameOver);
     }
 
     [Fact]

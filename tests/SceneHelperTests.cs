@@ -124,6 +124,7 @@ public class SceneHelperTests
         t = TutorialManager.instance;
         PlayerUIController.Instance.ChangeWeapon();
         Game.Run(0.3f);
+        t.HideTutorial();
         Assert.Equal(State.CHANGE_WEAPON, t.currentTutorialState);
         Assert.True(t.minimap.activeSelf && PlayerUIController.Instance.AimButton.activeSelf);
         Assert.False(t.skipButton.activeSelf || t.WeaponTutorialText.activeSelf);

@@ -44,8 +44,14 @@ public class WeaponTests
         Assert.Same(ui.weaponsSprite[1], ui.WeaponButton.sprite);
 
         Game.Weapons.unselectAllWeapons();
-        Assert.False(Game.Weapons.Weapons[1].WeaponGM.activeSelf);
-        Assert.Equal("Knife", Game.Weapons.CurrentSelectedWeapon.Name);
+        Assert.False(Game.Weapons.Weapons[1].WeaponGM.activeSelf || Game.Weapons.Weapons[0].WeaponGM.activeSelf);
+        Assert.Null(Game.Weapons.CurrentSelectedWeapon);
+        Assert.Same(ui.weaponsSprite[^1], ui.WeaponButton.sprite);
+
+        // Owning only later slots, the button picks the first owned one.
+        Game.Weapons.Weapons[0].HasWeapon = false;
+        ui.ChangeWeapon();
+        Assert.Equal("Pistol", Game.Weapons.CurrentSelectedWeapon.Name);
 
         foreach (var w in Game.Weapons.Weapons) w.HasWeapon = false;
         ui.ChangeWeapon();
@@ -178,11 +184,13 @@ public class WeaponTests
         var pickup = GameObject.Find("RocketPickup");
         Game.Walk("RocketPickup");
         Game.Press(KeyCode.E);
+        Assert.False(Game.Player.PAnimator.GetBool("Roll"));
         Game.Run(0.3f);
         Assert.False(Game.Weapons.Weapons[2].HasWeapon);
         Game.Run(0.3f);
         Assert.True(Game.Weapons.Weapons[2].HasWeapon);
         Assert.Equal("RocketLauncher", Game.Weapons.CurrentSelectedWeapon.Name);
+        Assert.False(Game.Weapons.Weapons[0].WeaponGM.activeSelf);
         Assert.True(pickup == null);
     }
 
