@@ -512,6 +512,8 @@ public class TPSA_PlayerController : MonoBehaviour
             PAnimator.SetBool("Crouch", IsCrouched);
         }
 
+        grounded = checkIsGrounded();
+
         if (isFlying)
         {
             h = CF2Input.GetAxis("Joystick Move X");
