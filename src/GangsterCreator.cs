@@ -14,7 +14,7 @@ public class GangsterCreator : MonoBehaviour {
 	// Use this for initialization
 	void OnEnable () {
 		// Spawns one unit above the marker.
-		GameObject gangTemp = Instantiate(ObjectToCreat,creatPosTranform.transform.position + Vector3.up,creatPosTranform.transform.rotation) as GameObject;
+		GameObject gangTemp = Instantiate(ObjectToCreat,creatPosTranform.transform.position + Vector3.up,creatPosTranform.transform.rotation);
 		gameObject.SetActive (false);
 		// Copies the path, state and flags only when the prefab has an EnemyScript.
 		if(gangTemp.GetComponent<EnemyScript>())

@@ -49,7 +49,7 @@ public class ObjectPool : MonoBehaviour
 
             for (int n = 0; n < bufferAmount; n++)
             {
-                GameObject newObj = Instantiate(objectPrefab) as GameObject;
+                GameObject newObj = Instantiate(objectPrefab);
                 // Instantiate appends "(Clone)", so the prefab name is restored for PoolObject to
                 // match.
                 newObj.name = objectPrefab.name;
@@ -82,7 +82,7 @@ public class ObjectPool : MonoBehaviour
                 }
                 else if (!onlyPooled)
                 {
-                    return Instantiate(objectPrefabs[i]) as GameObject;
+                    return Instantiate(objectPrefabs[i]);
                 }
 
                 break;
@@ -113,7 +113,7 @@ public class ObjectPool : MonoBehaviour
                 }
                 else if (!onlyPooled)
                 {
-                    return Instantiate(objectPrefabs[i]) as GameObject;
+                    return Instantiate(objectPrefabs[i]);
                 }
 
                 break;
@@ -146,7 +146,7 @@ public class ObjectPool : MonoBehaviour
                 }
                 else if (!onlyPooled)
                 {
-                    return Instantiate(objectPrefabs[i]) as GameObject;
+                    return Instantiate(objectPrefabs[i]);
                 }
 
                 break;
