@@ -388,7 +388,7 @@ public class TPSA_PlayerController : MonoBehaviour
                 groundTime += Time.deltaTime;
                 if (groundTime > .6f)
                 {
-                    rb.velocity = Vector3.Lerp(Vector3.zero, Vector3.up * 22f, groundTime); ;
+                    rb.velocity = Vector3.Lerp(Vector3.zero, Vector3.up * 22f, groundTime);
                     groundTime = 0;
                 }
             }
@@ -1047,7 +1047,6 @@ public class TPSA_PlayerController : MonoBehaviour
             dirToHit.Normalize();
             float distToHit = Vector3.Distance(point, start);
             RaycastHit rh;
-            rh = new RaycastHit();
             if (Physics.Raycast(start, dirToHit, out rh, distToHit))
             {
                 PredictionLine.SetPosition(i, rh.point);
@@ -1061,8 +1060,7 @@ public class TPSA_PlayerController : MonoBehaviour
 
     private Vector3 GetTargetPosition()
     {
-        Vector3 tPos = new Vector3(PCamera.AimTarget.position.x + 1.8f, PCamera.AimTarget.position.y + 1.8f, PCamera.AimTarget.position.z + 1.8f);
-        return tPos;
+        return new Vector3(PCamera.AimTarget.position.x + 1.8f, PCamera.AimTarget.position.y + 1.8f, PCamera.AimTarget.position.z + 1.8f);
     }
 
     private Vector3 GetTrajectoryPoint(Vector3 startingPosition,
@@ -1211,15 +1209,14 @@ public class TPSA_PlayerController : MonoBehaviour
                 return false;
             }
 
-            TPSA_JumpObject js = hit.transform.GetComponent<TPSA_JumpObject>();
-            if (js == null)
+            TPSA_JumpObject jumpObject = hit.transform.GetComponent<TPSA_JumpObject>();
+            if (jumpObject == null)
             {
                 return false;
             }
 
-            string jT = Enum.GetName((typeof(TPSA_Jump.Type)), js.JumpType);
-            js = null;
-            if (jT.Length > 1)
+            string jumpTypeName = Enum.GetName(typeof(TPSA_Jump.Type), jumpObject.JumpType);
+            if (jumpTypeName.Length > 1)
             {
                 Transform oHit = hit.transform;
 
@@ -1228,27 +1225,27 @@ public class TPSA_PlayerController : MonoBehaviour
                 jumpHeight = PlayerHeightHalf - oHitHalfHeight;
                 jumpHeight = PTransform.position.y + jumpHeight;
 
-                jumpType = jT;
+                jumpType = jumpTypeName;
 
                 RaycastHit upperHit;
-                bool h = Physics.Raycast(middle, PTransform.forward, out upperHit, distanceCheck);
+                bool middleBlocked = Physics.Raycast(middle, PTransform.forward, out upperHit, distanceCheck);
 
-                if (!h && jumpType == "JumpOver")
+                if (!middleBlocked && jumpType == "JumpOver")
                 {
                     jumpHeight = jumpHeight + 0.8f;
                     PTransform.forward = -hit.normal;
                     return true;
                 }
 
-                if (!h && jumpType == "StepUp")
+                if (!middleBlocked && jumpType == "StepUp")
                 {
                     jumpHeight = jumpHeight + 0.2f;
                     PTransform.forward = -hit.normal;
                     return true;
                 }
 
-                bool s = Physics.Raycast(top, PTransform.forward, out upperHit, distanceCheck);
-                if (!s && h && jumpType == "JumpWall")
+                bool topBlocked = Physics.Raycast(top, PTransform.forward, out upperHit, distanceCheck);
+                if (!topBlocked && middleBlocked && jumpType == "JumpWall")
                 {
                     PTransform.forward = -hit.normal;
                     return true;
@@ -1289,12 +1286,11 @@ public class TPSA_PlayerController : MonoBehaviour
 
     void ApplyJumpHeight()
     {
-        float jH = jumpHeight;
         float normalized = currentAnimationTime(0);
 
         if (normalized > 0 && normalized < 0.1f)
         {
-            Vector3 newPosition = new Vector3(PTransform.position.x, jH, PTransform.position.z);
+            Vector3 newPosition = new Vector3(PTransform.position.x, jumpHeight, PTransform.position.z);
             PTransform.position = Vector3.Lerp(PTransform.position, newPosition, 0.09f);
         }
     }
@@ -1349,7 +1345,7 @@ public class TPSA_PlayerController : MonoBehaviour
 
         if (objectToPickup != null)
         {
-            posName = Enum.GetName((typeof(TPSA_PickPosition.Position)), objectToPickup.PickPosition);
+            posName = Enum.GetName(typeof(TPSA_PickPosition.Position), objectToPickup.PickPosition);
 
             if (!PAnimator.GetBool("Pick" + posName))
             {
@@ -1518,19 +1514,17 @@ public class TPSA_PlayerController : MonoBehaviour
 
     int currentStateInfoTag(int layer)
     {
-        int nameHash = PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
-        return nameHash;
+        return PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
     }
 
     float currentAnimationTime(int layer)
     {
-        float normalizedTime = PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
-        return normalizedTime;
+        return PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
     }
 
     public void HitEnemyWithMelee(GameObject gm, RaycastHit hit)
     {
-        if (IsAttacking || ((currentStateInfoTag(0)) == AttackHashTag && !PAnimator.IsInTransition(0)))
+        if (IsAttacking || (currentStateInfoTag(0) == AttackHashTag && !PAnimator.IsInTransition(0)))
         {
             PWController.MeleeAttack(gm, hit);
         }
@@ -1611,25 +1605,25 @@ public class TPSA_PlayerController : MonoBehaviour
         {
             IsDead = true;
 
-            GameObject Ragdoll = Instantiate(RagDoll, PTransform.position, PTransform.rotation) as GameObject;
+            GameObject ragdoll = Instantiate(RagDoll, PTransform.position, PTransform.rotation);
 
-            Transform[] bones = Ragdoll.GetComponentsInChildren<Transform>();
-            Transform[] bones2 = PTransform.GetComponentsInChildren<Transform>();
+            Transform[] ragdollBones = ragdoll.GetComponentsInChildren<Transform>();
+            Transform[] playerBones = PTransform.GetComponentsInChildren<Transform>();
 
-            for (int i = 0; i < bones.Length; i++)
+            for (int i = 0; i < ragdollBones.Length; i++)
             {
-                for (int j = 0; j < bones2.Length; j++)
+                for (int j = 0; j < playerBones.Length; j++)
                 {
-                    if (bones2[j].name.CompareTo(bones[i].name) == 0)
+                    if (playerBones[j].name.CompareTo(ragdollBones[i].name) == 0)
                     {
-                        bones[i].position = bones2[j].position;
-                        bones[i].rotation = bones2[j].rotation;
+                        ragdollBones[i].position = playerBones[j].position;
+                        ragdollBones[i].rotation = playerBones[j].rotation;
                         break;
                     }
                 }
             }
 
-            if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL || MConstants.CurrentGameMode == default(MConstants.GAME_MODES) || MConstants.CurrentGameMode == MConstants.GAME_MODES.SURVIVAL)
+            if (MConstants.CurrentGameMode == MConstants.GAME_MODES.LEVEL || MConstants.CurrentGameMode == MConstants.GAME_MODES.FREE || MConstants.CurrentGameMode == MConstants.GAME_MODES.SURVIVAL)
             {
                 MConstants.isPlayerWin = false;
                 HudMenuManager.instance.GameOver();
