@@ -73,7 +73,6 @@ public class TPSA_PhysicsFireObject : MonoBehaviour
 	            // The push uses the weapon Power as a velocity change, fading to nothing at
 	            // DamageRange.
 	            rb.AddExplosionForce(DamageInformation.Power, selfTransform.position, DamageRange, 0, ForceMode.VelocityChange);
-	            rb = null;
 	        }
         }
 

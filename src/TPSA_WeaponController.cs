@@ -288,9 +288,6 @@ public class TPSA_WeaponController : MonoBehaviour
     {
         if (HasWeaponSelected())
         {
-            int weaponsLength = Weapons.Length;
-            int currWeaponIndex = GetCurrentWeaponIndex();
-            int nextWeaponIndex = currWeaponIndex + 1;
             //Start knife unselect animation
             PController.PAnimator.SetInteger("Weapon", 0);
             //Deactivate Iks
@@ -598,7 +595,7 @@ public class TPSA_WeaponController : MonoBehaviour
         }
 
         // Changes current muzzle flash rotation.
-        CurrentSelectedWeapon.MuzzleFlashPosition.transform.localRotation *= UnityEngine.Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 360));
+        CurrentSelectedWeapon.MuzzleFlashPosition.transform.localRotation *= Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 360));
         // Caches current muzzle flash rotation.
         Quaternion muzzleRotation = CurrentSelectedWeapon.MuzzleFlashPosition.transform.rotation;
         // Current maquine position.
@@ -621,7 +618,7 @@ public class TPSA_WeaponController : MonoBehaviour
 
         // Spawns 0.2 units above the weapon with a random spin. The capsule prefab needs a
         // Rigidbody.
-        GameObject cs = Instantiate(CurrentSelectedWeapon.Capsule, CurrentSelectedWeapon.Weapon.position + new Vector3(0, 0.2f, 0), UnityEngine.Random.rotation) as GameObject;
+        GameObject cs = Instantiate(CurrentSelectedWeapon.Capsule, CurrentSelectedWeapon.Weapon.position + new Vector3(0, 0.2f, 0), UnityEngine.Random.rotation);
         if (CurrentSelectedWeapon.CapsulePosition == null)
         {
             // If capsule position is not assigned on inspector, use weapon position.
@@ -828,8 +825,7 @@ public class TPSA_WeaponController : MonoBehaviour
     {
         // Compute the rotation of the particle 
         Quaternion hitRot = Quaternion.FromToRotation(Vector3.up, hit.normal);
-        Vector3 hitPost2 = hit.point;
-        GameObject go = Instantiate(particle, hitPost2, hitRot) as GameObject;
+        GameObject go = Instantiate(particle, hit.point, hitRot);
         // Set the parent to the hit position
         go.transform.parent = hit.transform;
         return go;
@@ -851,7 +847,7 @@ public class TPSA_WeaponController : MonoBehaviour
         Damage.Damage = CurrentSelectedWeapon.Damage;
         Damage.Power = CurrentSelectedWeapon.Power;
         // Send the damage to TPSA_Health.
-        gm.GetComponent<Collider>().GetComponent<Collider>().SendMessageUpwards("ReceiveDamage", Damage, SendMessageOptions.DontRequireReceiver);
+        gm.GetComponent<Collider>().SendMessageUpwards("ReceiveDamage", Damage, SendMessageOptions.DontRequireReceiver);
         // Instantiate Particles.
         GameObject particle = TPSA_HitParticle.Instance.SelectHitParticle(gm.GetComponent<Collider>().tag);
         if (particle != null)
@@ -885,7 +881,7 @@ public class TPSA_WeaponController : MonoBehaviour
             if (Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange))
             {
                 // Calculates the temporary position to shoot direction.
-                tempPos = -((hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position)).normalized;
+                tempPos = -(hit.point - CurrentSelectedWeapon.MuzzleFlashPosition.position).normalized;
                 // Make forces with direction and physics information.
             if (hit.rigidbody)
                 {
@@ -906,10 +902,10 @@ public class TPSA_WeaponController : MonoBehaviour
                         }
                     }
                     // Create a particle on scene.
-                    GameObject particl = TPSA_HitParticle.Instance.SelectHitParticle(hit.collider.tag);
-                    if (particl != null)
+                    GameObject particle = TPSA_HitParticle.Instance.SelectHitParticle(hit.collider.tag);
+                    if (particle != null)
                     {
-                        InstantiateParticle(hit, particl);
+                        InstantiateParticle(hit, particle);
                     }
                     if (lastTimePlayedHit < Time.time)
                     {
@@ -927,7 +923,6 @@ public class TPSA_WeaponController : MonoBehaviour
                     Damage.Power = CurrentSelectedWeapon.Power;
                     // Finally, sends the damage to TPSA_Health.
                     hit.collider.SendMessageUpwards("ReceiveDamage", Damage, SendMessageOptions.DontRequireReceiver);
-                    particl = null;
                 }
             }
         }
@@ -956,7 +951,7 @@ public class TPSA_WeaponController : MonoBehaviour
             Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange);
 
             // Instantiate Physics object and sets its position.
-            GameObject po = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation) as GameObject;
+            GameObject po = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
             // PhysicsFireObject is responsible to apply physics to the created object.
             TPSA_PhysicsFireObject tpPo = po.GetComponent<TPSA_PhysicsFireObject>();
             // As created object is placed at the fire position, it need to receive damage sending scheme.
@@ -990,7 +985,7 @@ public class TPSA_WeaponController : MonoBehaviour
         Damage.Damage = CurrentSelectedWeapon.Damage;
         Damage.Power = CurrentSelectedWeapon.Power;
 
-        GameObject po = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation) as GameObject;
+        GameObject po = Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
         TPSA_PhysicsFireObject tpPo = po.GetComponent<TPSA_PhysicsFireObject>();
         tpPo.DamageInformation = Damage;
 
@@ -999,8 +994,8 @@ public class TPSA_WeaponController : MonoBehaviour
         rb.GetComponent<Collider>().isTrigger = false;
         // Any velocity from the prefab is cleared so the arc comes only from the starting-velocity
         // impulse. This object is not stored in physicsObjects, so FixedUpdate never pushes it.
-        rb.GetComponent<Rigidbody>().velocity = Vector3.zero;
-        rb.GetComponent<Rigidbody>().AddForce(PController.GetStartingVelocity(), ForceMode.Impulse);
+        rb.velocity = Vector3.zero;
+        rb.AddForce(PController.GetStartingVelocity(), ForceMode.Impulse);
 
         // As fire happens, trajectory object will follow a path summed with physics and velocity applied when it is instantiated.
     }
