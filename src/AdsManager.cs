@@ -42,9 +42,8 @@ public class AdsManager : MonoBehaviour {
     void Start () {
         if (!MConstants.isAmazon)
         {
-            string gameId = string.Empty;
             // The Android id is used on every platform.
-            gameId = androidGameId;
+            string gameId = androidGameId;
             // Skipped when already initialized, so a second instance does not initialize again.
             if (Advertisement.isSupported && !Advertisement.isInitialized) {
                 Advertisement.Initialize (gameId, testMode);
@@ -175,7 +174,7 @@ public class AdsManager : MonoBehaviour {
             // AdMob, and 4 tries Unity Ads again.
             if (count % 2 == 0)
             {
-                if ((Advertisement.IsReady()))
+                if (Advertisement.IsReady())
                 {
                     Advertisement.Show();
                 }
@@ -198,7 +197,7 @@ public class AdsManager : MonoBehaviour {
     {
         if (!MConstants.isAmazon)
         {
-            if ((Advertisement.IsReady()))
+            if (Advertisement.IsReady())
             {
                 Advertisement.Show();
             }
@@ -208,7 +207,7 @@ public class AdsManager : MonoBehaviour {
     {
         if (!MConstants.isAmazon)
         {
-            if ((Advertisement.IsReady()))
+            if (Advertisement.IsReady())
             {
                 Advertisement.Show();
             }
@@ -230,7 +229,7 @@ public class AdsManager : MonoBehaviour {
         // Makes the same choice as ShowPlacementAd for the current count, without advancing it.
         if (count % 2 == 0)
         {
-            if ((Advertisement.IsReady()))
+            if (Advertisement.IsReady())
             {
                 isad =true;
             }
@@ -256,7 +255,7 @@ public class AdsManager : MonoBehaviour {
             // the next call.
             if (PlayerDataController.Instance.playerData.isNotFirstTime)
             {
-                if ((Advertisement.IsReady()))
+                if (Advertisement.IsReady())
                 {
                     Advertisement.Show();
                 }
@@ -284,7 +283,7 @@ public class AdsManager : MonoBehaviour {
         // false.
         if (PlayerDataController.Instance.playerData.isNotFirstTime)
         {
-            if ((Advertisement.IsReady()))
+            if (Advertisement.IsReady())
             {
                 isad = true;
             }

@@ -79,7 +79,7 @@ public class HudMenuManager : MonoBehaviour {
 			} else {
 				// Level numbers start at 1 and the list at 0, so level 1 reads entry 0. Survival
 				// indexes its list by the raw number.
-				missionText[i].text = LevelsManager.instance.missioninfoList[(MConstants.CurrentLevelNumber - 1)].missionInfo;
+				missionText[i].text = LevelsManager.instance.missioninfoList[MConstants.CurrentLevelNumber - 1].missionInfo;
 			}
 			missionText[i].gameObject.SetActive(true);
 		}

@@ -45,7 +45,7 @@ public class SmoothLookAt : MonoBehaviour
             else
             {
                 // This turns the local back axis (-forward), not forward, toward the target.
-                _myTransform.rotation = Quaternion.FromToRotation(-Vector3.forward, (new Vector3(target.position.x, target.position.y, target.position.z) - _myTransform.position).normalized);
+                _myTransform.rotation = Quaternion.FromToRotation(-Vector3.forward, (target.position - _myTransform.position).normalized);
                 float dist = Vector3.Distance(target.position, _myTransform.position);
                 if (dist < minDistance)
                 {
